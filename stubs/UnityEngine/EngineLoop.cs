@@ -19,7 +19,6 @@ namespace UnityEngine
 			public Stack<IEnumerator> stack = new Stack<IEnumerator>();
 			public object waitingOn;
 			public float resumeAt;
-			public bool realtime;
 		}
 
 		private class Invocation
@@ -268,7 +267,7 @@ namespace UnityEngine
 			if (w == null || w is WaitForEndOfFrame || w is WaitForFixedUpdate)
 				return true;
 			if (w is WaitForSeconds)
-				return (r.realtime ? Time.realtimeSinceStartup : Time.time) >= r.resumeAt;
+				return Time.time >= r.resumeAt;
 			if (w is Coroutine c)
 				return c.isDone;
 			if (w is AsyncOperation op)
@@ -330,10 +329,7 @@ namespace UnityEngine
 				}
 				r.waitingOn = y;
 				if (y is WaitForSeconds ws)
-				{
-					r.realtime = ws.m_Realtime;
-					r.resumeAt = (ws.m_Realtime ? Time.realtimeSinceStartup : Time.time) + ws.m_Seconds;
-				}
+					r.resumeAt = Time.time + ws.m_Seconds;
 				// A custom instruction that is already done goes on in the same frame, as in Unity.
 				if (!(y is CustomYieldInstruction) || !Ready(r))
 					return;
@@ -388,7 +384,6 @@ namespace UnityEngine
 	public sealed class WaitForSeconds : YieldInstruction
 	{
 		internal float m_Seconds;
-		internal bool m_Realtime;
 
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
 	}
