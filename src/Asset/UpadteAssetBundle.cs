@@ -49,6 +49,7 @@ namespace Asset
 			// order start, end, complete.
 			if(isCurrentDownloadStart)
 			{
+				isCurrentDownloadStart = false;
 				downloadCount++;
 				StartCoroutine(SaveAssetBundleOnDisk());
 			}
@@ -63,6 +64,7 @@ namespace Asset
 					// counts were reached.
 					currentDownloadSize = totalFileSize;
 					downloadPercent = 100;
+					isTotalDownloadComplete = true;
 				}
 			}
 			else if(isTotalDownloadComplete)
@@ -81,6 +83,8 @@ namespace Asset
 			{
 				Debug.Log("text: " + wVer.text);
 			}
+			assetBundleNames = wVer.error == null ? wVer.text.Split(new[] { '\r', '\n' }, System.StringSplitOptions.RemoveEmptyEntries) : new string[0];
+			totalCount = assetBundleNames.Length;
 			
 			if(assetBundleNames.Length > 0)
 				isCurrentDownloadStart = true;
@@ -107,6 +111,7 @@ namespace Asset
                 fs.WriteByte(request.downloadHandler.data[i]);
             }
             fs.Close();
+            isCurrentDownloadEnd = true;
 		}
 		// ==================================================
 	}

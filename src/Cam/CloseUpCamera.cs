@@ -150,7 +150,7 @@ namespace Cam
             Transform linked_flight = null;
             // Only the drone picked in the global selection is linked; the other is ignored even
             // if it exists.
-            if (Global.GlobalInstance.Instance.SelectDrone == Global.DroneSelect.Lorvovan)
+            if (Global.GlobalInstance.Instance.SelectDrone == Global.DroneType.Lorvovan)
             {
                 linked_flight = lorvovanView.transform;
                 mFlightControl = lorvovanView.GetComponent<WhiteCityFlightControl>();
@@ -372,7 +372,7 @@ namespace Cam
                 }
             }
 
-            if (m_CameraView == CameraView.FirstPerson)
+            if (m_CameraView == CameraView.FirstView)
             {
                 // Maps yaw from 0..360 to -180..180, e.g. 270 becomes -90.
                 var flyAngle = (mFlightView.eulerAngles.y > 180) ? mFlightView.eulerAngles.y - 360 : mFlightView.eulerAngles.y;

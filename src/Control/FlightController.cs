@@ -1,6 +1,4 @@
 using UnityEngine;
-using KS.Extension;
-using KS.KsScene;
 
 namespace Control
 {

@@ -1,6 +1,4 @@
-using Define;
 using Global;
-using Global.AI;
 using System;
 using UnityEngine;
 

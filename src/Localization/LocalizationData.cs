@@ -78,9 +78,8 @@ namespace Localization
                 // DontDestroyOnLoad on it anyway.
                 Destroy(gameObject);
             }
-            // Awake reads m_FileName, so the serialized field must be filled in the inspector;
-            // Init, which sets the defaults, is never called here.
-            LoadLocalizedText();
+            // Init fills m_FileName and loads the text.
+            Init();
             DontDestroyOnLoad(gameObject);
         }
 

@@ -1087,8 +1087,8 @@ namespace Menu
 
             GlobalInstance.Instance.RetryGame = false;
             GlobalInstance.Instance.SelectDrone = selectDroneType;
-            // Lorvovan and Lightrone run with no battery, LorvovanDrive with power saving.
-            GlobalInstance.Instance.CurrentGameMode = selectDroneType == DroneType.Lorvovan || selectDroneType == DroneType.Lightrone ? GameMode.NoBattery : GameMode.PowerSaving;
+            // Lorvovan and Lightrone fly, LorvovanDrive drives.
+            GlobalInstance.Instance.CurrentGameMode = selectDroneType == DroneType.Lorvovan || selectDroneType == DroneType.Lightrone ? GameMode.Game_Flight : GameMode.Game_Drive;
 
             StartCoroutine(MoveToPlayGame());
         }

@@ -4,8 +4,8 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 using Tutorial;
-using Tutorial.Controller;
-using Tutorial.Control;
+using Controller;
+using Control;
 using Global;
 using Manager;
 
@@ -928,7 +928,7 @@ namespace Tutorial
                                 mStepDrone.gameObject.SetActive(true);
                                 // The two drone models need different scales: 1000 for Lorvovan, 1
                                 // for the other.
-                                if (GlobalInstance.Instance.SelectDrone == Drone.Lorvovan)
+                                if (GlobalInstance.Instance.SelectDrone == DroneType.Lorvovan)
                                 {
                                     mStepDrone.localScale = new Vector3(1000, 1000, 1000);
                                 }
@@ -1080,7 +1080,7 @@ namespace Tutorial
 
             m_Controller.ShowLever();
 
-            if (GlobalInstance.Instance.SelectDrone == Drone.Lorvovan)
+            if (GlobalInstance.Instance.SelectDrone == DroneType.Lorvovan)
             {
                 mStepDrone = m_StepDrone[0];
                 mRotateDrone = m_RotateDrone[0];
@@ -1246,7 +1246,7 @@ namespace Tutorial
             GameObject pe = GameObject.Find(m_LorvovanName);
             GameObject lr = GameObject.Find(m_LightroneName);
 
-            if (GlobalInstance.Instance.SelectDrone == Drone.Lorvovan)
+            if (GlobalInstance.Instance.SelectDrone == DroneType.Lorvovan)
             {
                 mDrone = pe.transform;
                 mDroneControl = pe.GetComponent<TutorialFlightControl>();

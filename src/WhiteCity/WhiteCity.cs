@@ -248,6 +248,7 @@ namespace WhiteCity
             m_CheckPointManager.LoadSignArrowData();
             m_CheckPointManager.LoadCandyData();
             m_CheckPointManager.LoadStarData();
+            m_GameManager.CheckBGM();
             m_BGM.clip = m_BGMClip[0];
             m_BGM.loop = true;
             m_BGM.volume = 0.65f;
@@ -1233,7 +1234,7 @@ namespace WhiteCity
             }
             else
             {
-                if (GlobalInstance.Instance.SelectDrone == DroneType.LorvovanDrive)
+                if (GlobalInstance.Instance.SelectDrone == DroneType.Lorvovan)
                 {
                     mLightroneObject.SetActive(false);
                 }
@@ -1250,6 +1251,7 @@ namespace WhiteCity
                 // Picks a random course 0..2 on a first play. A retry reuses the last course
                 // number.
                 courseNumber = UnityEngine.Random.Range(0, 3);
+                GlobalInstance.Instance.LastCourseNumber = courseNumber;
             }
             else
             {
@@ -1341,7 +1343,7 @@ namespace WhiteCity
             mLightroneObject = GameObject.Find(m_LightroneName);
             // Only the selected drone is bound to mFlight and mFlightControl. The other drone
             // object is hidden later in InitScene.
-            if (GlobalInstance.Instance.SelectDrone == DroneType.LorvovanDrive)
+            if (GlobalInstance.Instance.SelectDrone == DroneType.Lorvovan)
             {
                 mFlight = mLorvovanFlightObject;
                 mFlightControl = mLorvovanFlightObject.GetComponent<WhiteCityFlightControl>();

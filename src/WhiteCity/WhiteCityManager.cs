@@ -359,10 +359,10 @@ namespace WhiteCity
                     sb.Append("/");
 
                     WavFile wavFile = new WavFile();
-                    // The wav name is built from the mp3 file name, using the last backslash as
-                    // the path separator.
+                    // The wav name is built from the mp3 file name, after the last path
+                    // separator.
                     string replaceName = files[i].FullName.Replace(".mp3", ".wav");
-                    int index = replaceName.LastIndexOf("\\") + 1;
+                    int index = replaceName.LastIndexOf(Path.DirectorySeparatorChar) + 1;
                     string nameWithExtension = replaceName.Substring(index);
                     sb.Append(nameWithExtension);
                     wavFile.name = nameWithExtension.Replace(".wav", string.Empty);
@@ -429,8 +429,8 @@ namespace WhiteCity
                 }
 
                 audioClip = www.GetAudioClip(false);
-                string[] splitArray = bgmList[i].mp3Path.Split(new char[] { '\\' });
-                // The clip is named after the mp3 file name, split on backslashes.
+                string[] splitArray = bgmList[i].mp3Path.Split(new char[] { Path.DirectorySeparatorChar });
+                // The clip is named after the mp3 file name, split on the path separator.
                 audioClip.name = splitArray[splitArray.Length - 1];
                 Global.GlobalInstance.Instance.BGMClip.Add(audioClip);
                 www.Dispose();
@@ -495,9 +495,75 @@ namespace WhiteCity
 			}
 		}
 
+        /// <summary>
+        /// Writes each listed mp3 as a wav at its wavPath, one file a frame, records the list and
+        /// goes on to load the wavs.
+        /// </summary>
         IEnumerator ConvertMp3ToWav(List<WavFile> wavList, bool isCreate)
         {
-            yield return null;
+            for (int i = 0; i < wavList.Count; i++)
+            {
+                WriteWavFile(wavList[i].mp3Path, wavList[i].wavPath);
+                yield return null;
+            }
+
+            // A new list holds every converted file; otherwise the saved entries take the new
+            // sizes.
+            if (isCreate)
+            {
+                bgmList = wavList;
+            }
+            else
+            {
+                for (int i = 0; i < wavList.Count; i++)
+                {
+                    bgmList.Find(x => x.name.Equals(wavList[i].name)).size = wavList[i].size;
+                }
+            }
+
+            SaveBGMList();
+            StartCoroutine(LoadWavFile());
+        }
+
+        /// <summary>
+        /// Decodes the mp3 and writes it as a 16-bit PCM wav.
+        /// </summary>
+        void WriteWavFile(string mp3Path, string wavPath)
+        {
+            using (NLayer.MpegFile mp3 = new NLayer.MpegFile(mp3Path))
+            using (BinaryWriter writer = new BinaryWriter(File.Create(wavPath)))
+            {
+                // The RIFF and data sizes are filled in once the samples are written.
+                writer.Write(Encoding.ASCII.GetBytes("RIFF"));
+                writer.Write(0);
+                writer.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
+                writer.Write(16);
+                writer.Write((short)1);
+                writer.Write((short)mp3.Channels);
+                writer.Write(mp3.SampleRate);
+                writer.Write(mp3.SampleRate * mp3.Channels * 2);
+                writer.Write((short)(mp3.Channels * 2));
+                writer.Write((short)16);
+                writer.Write(Encoding.ASCII.GetBytes("data"));
+                writer.Write(0);
+
+                float[] samples = new float[4096];
+                int count;
+
+                while ((count = mp3.ReadSamples(samples, 0, samples.Length)) > 0)
+                {
+                    for (int i = 0; i < count; i++)
+                    {
+                        writer.Write((short)(Mathf.Clamp(samples[i], -1f, 1f) * short.MaxValue));
+                    }
+                }
+
+                int dataSize = (int)writer.BaseStream.Length - 44;
+                writer.Seek(4, SeekOrigin.Begin);
+                writer.Write(36 + dataSize);
+                writer.Seek(40, SeekOrigin.Begin);
+                writer.Write(dataSize);
+            }
         }
 
         void EndLoading()

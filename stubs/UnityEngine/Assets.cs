@@ -34,6 +34,28 @@ namespace UnityEngine
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
+		public TextureWrapMode wrapMode { get; set; }
+		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+	}
+
+	public enum TextureWrapMode
+	{
+		Repeat,
+		Clamp
+	}
+
+	public enum FilterMode
+	{
+		Point,
+		Bilinear,
+		Trilinear
+	}
+
+	public enum TextureFormat
+	{
+		Alpha8 = 1,
+		RGB24 = 3,
+		RGBA32 = 4
 	}
 
 	public class Texture2D : Texture
@@ -43,6 +65,22 @@ namespace UnityEngine
 			this.width = width;
 			this.height = height;
 		}
+
+		private Color[] m_Pixels;
+
+		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { }
+
+		public void SetPixel(int x, int y, Color color)
+		{
+			if (m_Pixels == null)
+				m_Pixels = new Color[width * height];
+			m_Pixels[y * width + x] = color;
+		}
+
+		/// <summary>Plain: nothing is uploaded to a GPU.</summary>
+		public void Apply() { }
+
+		public static Texture2D whiteTexture { get; } = new Texture2D(4, 4) { name = "UnityWhite" };
 	}
 
 	public class Mesh : Object

@@ -39,6 +39,19 @@ namespace UnityEngine
 			return done.Task;
 		}
 
+		/// <summary>Frames take no real time here, so a yielded request holds its frame until the response has arrived.</summary>
+		public static bool Arrived(Task task)
+		{
+			try
+			{
+				task.Wait();
+			}
+			catch (AggregateException)
+			{
+			}
+			return true;
+		}
+
 		public static string Error(Task<byte[]> task)
 		{
 			if (!task.IsFaulted)
@@ -62,13 +75,38 @@ namespace UnityEngine
 
 		public bool isDone { get { return m_Task.IsCompleted; } }
 
-		public override bool keepWaiting { get { return !isDone; } }
+		public override bool keepWaiting { get { return !Fetch.Arrived(m_Task); } }
 
 		public string error { get { return isDone ? Fetch.Error(m_Task) : null; } }
 
 		public byte[] bytes { get { return isDone && error == null ? m_Task.Result : new byte[0]; } }
 
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF'); } }
+
+		public AudioClip GetAudioClip() { return GetAudioClip(true); }
+
+		/// <summary>A clip of the wav read: Loaded with its length, or Failed when the bytes are no wav.</summary>
+		public AudioClip GetAudioClip(bool threeD)
+		{
+			AudioClip clip = new AudioClip { loadState = AudioDataLoadState.Failed };
+			byte[] data = bytes;
+			if (data.Length < 12 || System.Text.Encoding.ASCII.GetString(data, 0, 4) != "RIFF")
+				return clip;
+			int byteRate = 0;
+			for (int at = 12; at + 8 <= data.Length; at += 8 + ((BitConverter.ToInt32(data, at + 4) + 1) & ~1))
+			{
+				string chunk = System.Text.Encoding.ASCII.GetString(data, at, 4);
+				if (chunk == "fmt ")
+					byteRate = BitConverter.ToInt32(data, at + 16);
+				else if (chunk == "data" && byteRate > 0)
+				{
+					clip.length = (float)BitConverter.ToInt32(data, at + 4) / byteRate;
+					clip.loadState = AudioDataLoadState.Loaded;
+					break;
+				}
+			}
+			return clip;
+		}
 
 		public void Dispose() { }
 	}
@@ -89,7 +127,7 @@ namespace UnityEngine.Networking
 	{
 		internal Task<byte[]> m_Task;
 
-		public override bool isDone { get { return m_Task.IsCompleted; } }
+		public override bool isDone { get { return Fetch.Arrived(m_Task); } }
 	}
 
 	public class UnityWebRequest : IDisposable
@@ -104,8 +142,8 @@ namespace UnityEngine.Networking
 
 		public UnityWebRequestAsyncOperation Send()
 		{
-			m_Task = Fetch.Start(url);
-			m_Task.ContinueWith(t => { if (!t.IsFaulted) downloadHandler.m_Data = t.Result; }, TaskContinuationOptions.ExecuteSynchronously);
+			// Done only once the data is handed to downloadHandler.
+			m_Task = Fetch.Start(url).ContinueWith(t => downloadHandler.m_Data = t.Result, TaskContinuationOptions.ExecuteSynchronously);
 			return new UnityWebRequestAsyncOperation { m_Task = m_Task };
 		}
 

@@ -18,6 +18,8 @@ namespace UnityEngine
 			set { m_Name = value; }
 		}
 
+		public HideFlags hideFlags { get; set; }
+
 		public static bool operator ==(Object x, Object y)
 		{
 			bool xNull = (object)x == null || x.m_Destroyed;
@@ -149,10 +151,13 @@ namespace UnityEngine
 				if (type.IsInstanceOfType(go))
 					found.Add(go);
 				foreach (Component c in go.m_Components)
-					if (type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled))
+					if (type.IsInstanceOfType(c))
 						found.Add(c);
 			}
-			return found.ToArray();
+			// An array of the asked type, as Unity gives: FindObjectsOfType(typeof(T)) as T[] works.
+			Array typed = Array.CreateInstance(type, found.Count);
+			Array.Copy(found.ToArray(), typed, found.Count);
+			return (Object[])typed;
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
@@ -426,6 +431,13 @@ namespace UnityEngine
 			m_Transform.SetParentRaw(null);
 			EngineLoop.Unregister(this);
 		}
+	}
+
+	[Flags]
+	public enum HideFlags
+	{
+		None = 0,
+		DontSave = 52
 	}
 
 	public enum SendMessageOptions

@@ -9,7 +9,15 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		public static float deltaTime { get; private set; }
+		private static float s_DeltaTime;
+
+		/// <summary>Inside FixedUpdate this is fixedDeltaTime, as in Unity.</summary>
+		public static float deltaTime
+		{
+			get { return inFixedTimeStep ? fixedDeltaTime : s_DeltaTime; }
+			private set { s_DeltaTime = value; }
+		}
+
 		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static float unscaledTime { get; private set; }
@@ -192,12 +200,12 @@ namespace UnityEngine
 			{
 				if (s_DataPath == null)
 				{
-					for (DirectoryInfo d = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); d != null; d = d.Parent)
+					foreach (string start in new[] { AppDomain.CurrentDomain.BaseDirectory, Environment.CurrentDirectory })
 					{
-						if (File.Exists(Path.Combine(d.FullName, "src", "Game.csproj")))
+						for (DirectoryInfo d = new DirectoryInfo(start); d != null && s_DataPath == null; d = d.Parent)
 						{
-							s_DataPath = Path.Combine(d.FullName, "src").Replace('\\', '/');
-							break;
+							if (File.Exists(Path.Combine(d.FullName, "src", "Game.csproj")))
+								s_DataPath = Path.Combine(d.FullName, "src").Replace('\\', '/');
 						}
 					}
 				}

@@ -11,6 +11,10 @@ namespace SerialCommunication.Protocol
         {
             // The array is sized for exactly four motors; parse and ToArray index 0 to 3 directly.
             this.motor = new MotorBlock[4];
+            for (int i = 0; i < this.motor.Length; i++)
+            {
+                this.motor[i] = new MotorBlock();
+            }
         }
         private MotorBlock[] motor
         {

@@ -1,0 +1,7 @@
+namespace SerialCommunication.Protocol.Buzzer
+{
+	public enum Mode : byte
+	{
+		None,
+	}
+}

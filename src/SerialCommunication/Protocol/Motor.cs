@@ -1,0 +1,7 @@
+namespace SerialCommunication.Protocol.Motor
+{
+	public enum Direction : byte
+	{
+		None,
+	}
+}

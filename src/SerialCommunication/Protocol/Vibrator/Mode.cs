@@ -1,0 +1,7 @@
+namespace SerialCommunication.Protocol.Vibrator
+{
+	public enum Mode : byte
+	{
+		None,
+	}
+}
