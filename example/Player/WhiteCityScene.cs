@@ -126,6 +126,7 @@ namespace Player
 			WhiteCityCarControl control = car.AddComponent<WhiteCityCarControl>();
 			Scenes.Set(control, "m_Body", car.transform);
 			Scenes.Set(control, "m_Rigidbody", car.AddComponent<Rigidbody>());
+			car.AddComponent<BoxCollider>();
 			WheelCollider[] wheels = Many(4, i => Obj("WheelCollider" + i, car.transform).AddComponent<WheelCollider>());
 			Scenes.Set(control, "m_WheelColliders", wheels);
 			Scenes.Set(control, "m_Wheel", Many(4, i => Obj("Wheel" + i, car.transform).transform));
@@ -162,6 +163,7 @@ namespace Player
 			WhiteCityFlightControl control = drone.AddComponent<WhiteCityFlightControl>();
 			Scenes.Set(control, "m_Body", drone.transform);
 			Scenes.Set(control, "m_BodyRigidbody", drone.AddComponent<Rigidbody>());
+			drone.AddComponent<BoxCollider>();
 			Scenes.Set(control, "m_Prop", Many(4, i => Obj("Prop" + i, drone.transform)));
 			Scenes.Set(control, "m_PropBlur", Many(4, i => Obj("PropBlur" + i, drone.transform).transform));
 			Scenes.Set(control, "m_WingLine", Many(2, i => Obj("WingLine" + i, drone.transform).AddComponent<TrailRenderer>()));

@@ -21,8 +21,10 @@ namespace UnityEngine
 		public Vector3 ScreenToWorldPoint(Vector3 position)
 		{
 			float halfHeight = orthographic ? orthographicSize : position.z * (float)System.Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-			float x = (position.x / (Screen.width * rect.width) * 2f - 1f) * halfHeight * aspect;
-			float y = (position.y / (Screen.height * rect.height) * 2f - 1f) * halfHeight;
+			float width = Screen.width * rect.width, height = Screen.height * rect.height;
+			float perPixel = 2f * halfHeight / height;
+			float x = (position.x - width * 0.5f) * (m_Aspect.HasValue ? 2f * halfHeight * m_Aspect.Value / width : perPixel);
+			float y = (position.y - height * 0.5f) * perPixel;
 			return transform.position + transform.rotation * new Vector3(x, y, position.z);
 		}
 

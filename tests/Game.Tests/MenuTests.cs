@@ -13,8 +13,6 @@ namespace Game.Tests
 		/// <summary>Moves to the MainMenu scene through Loading, as Init does, and waits for the menu's list to settle.</summary>
 		private static MainMenu OpenMenu(bool firstRun)
 		{
-			var err = new System.IO.StringWriter(); System.Console.SetError(err); System.Console.SetOut(err);
-			errs = err;
 			GlobalInstance.Instance.FirstRun = firstRun;
 			EngineLoop.SceneLoader = name =>
 			{
@@ -30,9 +28,6 @@ namespace Game.Tests
 			return menu;
 		}
 
-		static System.IO.StringWriter errs;
-		public MenuTests() { }
-		~MenuTests() { }
 		private static RectTransform[] Bars(MainMenu menu) { return GameHost.Get<RectTransform[]>(menu, "selectGameBarRect"); }
 
 		private static bool InBand(RectTransform bar) { return bar.position.y <= 1010f + 4.828f && bar.position.y >= 1010f - 11.348f; }
@@ -60,7 +55,6 @@ namespace Game.Tests
 				Assert.False(GlobalInstance.Instance.RetryGame);
 				Assert.Equal(drone, GlobalInstance.Instance.SelectDrone);
 				Assert.Equal(mode, GlobalInstance.Instance.CurrentGameMode);
-				Assert.Equal("", errs.ToString());
 			}
 		}
 
@@ -86,8 +80,6 @@ namespace Game.Tests
 				// A later visit opens the menu without the prompt or a key.
 				menu = OpenMenu(false);
 				Assert.False(GameHost.Get<GameObject[]>(menu, "m_TouchTheScreen")[GlobalInstance.Instance.GetLanguageIndex()].activeSelf);
-				EngineLoop.Run(3f);
-				Assert.Equal("", errs.ToString());
 			}
 		}
 

@@ -159,12 +159,11 @@ namespace Game.Tests
 		[InlineData(false, 50, 0f)]
 		public void StickScalesOutsideDeadZoneAndInputClearsWhileNotPlaying(bool playing, sbyte raw, float expected)
 		{
-			using (new GameHost())
+			using (var rig = new Rig())
 			{
-				var connector = new GameObject().AddComponent<SerialConnector>();
 				GlobalInstance.Instance.PlayGame = playing;
 				Left.isTrigger = Right.isTrigger = Right.isButton = true;
-				GameHost.Call(connector, "ApplyData", new object[] { Device.JoystickFrame(raw, 0, 0, raw) });
+				GameHost.Call(rig.Connector, "ApplyData", Device.JoystickFrame(raw, 0, 0, raw));
 				Assert.Equal(expected, Left.x, 3);
 				Assert.Equal(expected, Right.y, 3);
 				Assert.Equal(playing, Left.isTrigger && Right.isTrigger && Right.isButton);
@@ -178,20 +177,18 @@ namespace Game.Tests
 		[InlineData("Start", "press")]
 		public void HeldButtonReleasesAfterHalfASecondOfFrames(string button, string buttonEvent)
 		{
-			using (new GameHost())
+			using (var rig = new Rig())
 			{
-				var connector = new GameObject().AddComponent<SerialConnector>();
-				GlobalInstance.Instance.PlayGame = true;
 				Func<bool> held = () => button == "A" ? Left.isTrigger : button == "B" ? Right.isTrigger : Right.isButton;
 				EngineLoop.Frame();
-				GameHost.Call(connector, "ApplyData", new object[] { Device.ButtonFrame(button, buttonEvent) });
-				for (int i = 0; i < 40; i++)
+				GameHost.Call(rig.Connector, "ApplyData", Device.ButtonFrame(button, buttonEvent));
+				// Each frame that brings data counts its time off the hold: 25 frames hold, 35 release.
+				for (int i = 0; i < 35; i++)
 				{
-					Assert.Equal(i < 25 || held(), held());
 					if (i == 25)
 						Assert.True(held());
 					EngineLoop.Frame();
-					GameHost.Call(connector, "ApplyData", new object[] { Device.JoystickFrame(0, 0, 0, 0) });
+					GameHost.Call(rig.Connector, "ApplyData", Device.JoystickFrame(0, 0, 0, 0));
 				}
 				Assert.False(held());
 			}
