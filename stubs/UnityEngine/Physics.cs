@@ -74,7 +74,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
 		public float distance { get; internal set; }
 	}
 
@@ -144,11 +143,10 @@ namespace UnityEngine
 			{
 				float t = c.enabled ? c.Hit(origin, dir) : -1f;
 				if (t >= 0f && t <= maxDistance && (hitInfo.collider == null || t < hitInfo.distance))
-					hitInfo = new RaycastHit { collider = c, point = origin + dir * t, distance = t };
+					hitInfo = new RaycastHit { collider = c, distance = t };
 			}
 			return hitInfo.collider != null;
 		}
-
 
 		/// <summary>The enabled colliders of active objects whose position lies within the radius.</summary>
 		public static Collider[] OverlapSphere(Vector3 position, float radius)

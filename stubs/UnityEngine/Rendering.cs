@@ -89,14 +89,10 @@ namespace UnityEngine
 	{
 	}
 
-	/// <summary>Plain: the line's points are kept, nothing is drawn.</summary>
 	public class LineRenderer : Renderer
 	{
-		private readonly Dictionary<int, Vector3> m_Positions = new Dictionary<int, Vector3>();
-
-		public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
-
-		public Vector3 GetPosition(int index) { return m_Positions.TryGetValue(index, out Vector3 p) ? p : Vector3.zero; }
+		/// <summary>Plain: no line is drawn.</summary>
+		public void SetPosition(int index, Vector3 position) { }
 	}
 
 	public class TrailRenderer : Renderer
