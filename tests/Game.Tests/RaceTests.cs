@@ -74,6 +74,8 @@ namespace Game.Tests
 				Race race = StartRace(DroneType.LorvovanDrive);
 				int course = Course(race);
 				List<CheckPointInfo> info = Data(race).driveCheckPointInfo[course];
+				List<SignArrowInfo> arrows = Data(race).driveSignArrowData[course];
+				Transform arrow = GameObject.Find("SignArrows").transform.GetChild(5).GetChild(5);
 				Assert.Equal(12, info.Count);
 				Assert.InRange(Limit(race), info[0].timeLimit - 0.1f, info[0].timeLimit);
 
@@ -83,6 +85,7 @@ namespace Game.Tests
 					RaceCheckPoint[] active = DriveCheckPoints(race).Where(c => c.gameObject.activeSelf).ToArray();
 					Assert.Equal(n, Assert.Single(active).CheckPointNum);
 					Assert.Equal(info[n].position, active[0].transform.localPosition);
+					Assert.True(Quaternion.Euler(0f, arrows[n - 1].eulerAngleY[35], 0f) == arrow.localRotation);
 					float before = Limit(race);
 					Touch(active[0]);
 					Assert.Equal(before + info[n].timeLimit, Limit(race), 3);
