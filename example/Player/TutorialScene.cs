@@ -11,6 +11,7 @@ using Controller;
 using Tutorial;
 using UnityEngine;
 using UnityEngine.UI;
+using static Player.Scenes;
 
 namespace Player
 {
@@ -213,43 +214,5 @@ namespace Player
 			Scenes.Set(pad, "m_ButtonStopOn", Obj("ButtonStopOn", root.transform, false));
 			return pad;
 		}
-
-		static Joystick Stick(string name, Transform parent, float x, Canvas canvas)
-		{
-			GameObject go = Obj(name, parent);
-			go.tag = name;
-			go.AddComponent<RectTransform>().anchoredPosition = new Vector2(x, -300f);
-			Joystick stick = go.AddComponent<Joystick>();
-			Scenes.Set(stick, "m_AnalogLever", Obj("Lever", go.transform).AddComponent<RectTransform>());
-			stick.LeverBG = Img("BG", go.transform);
-			stick.LeverFG = Img("FG", go.transform);
-			Scenes.Set(stick, "m_MaxDistance", 100f);
-			stick.SetCanvas(canvas);
-			return stick;
-		}
-
-		static GameObject Root(string name)
-		{
-			var go = new GameObject(name);
-			go.SetActive(false);
-			return go;
-		}
-
-		static GameObject Obj(string name, Transform parent, bool active = true)
-		{
-			var go = new GameObject(name);
-			go.transform.SetParent(parent, false);
-			go.SetActive(active);
-			return go;
-		}
-
-		static Image Img(string name, Transform parent, bool active = true)
-		{
-			GameObject go = Obj(name, parent, active);
-			go.AddComponent<RectTransform>();
-			return go.AddComponent<Image>();
-		}
-
-		static T[] Many<T>(int count, Func<int, T> make) { return Enumerable.Range(0, count).Select(make).ToArray(); }
 	}
 }

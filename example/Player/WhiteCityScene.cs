@@ -12,6 +12,7 @@ using Control;
 using Controller;
 using UnityEngine;
 using UnityEngine.UI;
+using static Player.Scenes;
 using UnityStandardAssets.ImageEffects;
 using UnityStandardAssets.Vehicles.Car;
 using WhiteCity;
@@ -366,42 +367,5 @@ namespace Player
 			Scenes.Set(pad, "m_RightLeverArea", Img("RightLeverArea", root.transform).gameObject);
 			return pad;
 		}
-
-		static Joystick Stick(string name, Transform parent, float x)
-		{
-			GameObject go = Obj(name, parent);
-			go.tag = name;
-			go.AddComponent<RectTransform>().anchoredPosition = new Vector2(x, -300f);
-			Joystick stick = go.AddComponent<Joystick>();
-			Scenes.Set(stick, "m_AnalogLever", Obj("Lever", go.transform).AddComponent<RectTransform>());
-			stick.LeverBG = Img("BG", go.transform);
-			stick.LeverFG = Img("FG", go.transform);
-			Scenes.Set(stick, "m_MaxDistance", 100f);
-			return stick;
-		}
-
-		static GameObject Root(string name)
-		{
-			var go = new GameObject(name);
-			go.SetActive(false);
-			return go;
-		}
-
-		static GameObject Obj(string name, Transform parent, bool active = true)
-		{
-			var go = new GameObject(name);
-			go.transform.SetParent(parent, false);
-			go.SetActive(active);
-			return go;
-		}
-
-		static Image Img(string name, Transform parent, bool active = true)
-		{
-			GameObject go = Obj(name, parent, active);
-			go.AddComponent<RectTransform>();
-			return go.AddComponent<Image>();
-		}
-
-		static T[] Many<T>(int count, Func<int, T> make) { return Enumerable.Range(0, count).Select(make).ToArray(); }
 	}
 }

@@ -234,36 +234,32 @@ namespace UnityEngine
 			m_ActiveSelf = value;
 			bool isActive = activeInHierarchy;
 			if (!wasActive && isActive)
-				ActivateTree();
+				ChangeTree(true);
 			else if (wasActive && !isActive)
-				DeactivateTree();
+				ChangeTree(false);
 		}
 
 		internal void Activate()
 		{
 			EngineLoop.RegisterTree(this);
 			if (activeInHierarchy)
-				ActivateTree();
+				ChangeTree(true);
 		}
 
-		private void ActivateTree()
+		/// <summary>Tells each script below that its object became active or inactive.</summary>
+		private void ChangeTree(bool active)
 		{
 			foreach (Component c in m_Components.ToArray())
 				if (c is MonoBehaviour mb)
-					mb.OnBecameActive();
+				{
+					if (active)
+						mb.OnBecameActive();
+					else
+						mb.OnBecameInactive();
+				}
 			foreach (Transform child in m_Transform.Children)
 				if (child.gameObject.m_ActiveSelf)
-					child.gameObject.ActivateTree();
-		}
-
-		private void DeactivateTree()
-		{
-			foreach (Component c in m_Components.ToArray())
-				if (c is MonoBehaviour mb)
-					mb.OnBecameInactive();
-			foreach (Transform child in m_Transform.Children)
-				if (child.gameObject.m_ActiveSelf)
-					child.gameObject.DeactivateTree();
+					child.gameObject.ChangeTree(active);
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }

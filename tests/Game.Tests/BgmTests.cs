@@ -35,9 +35,9 @@ namespace Game.Tests
 				File.WriteAllBytes(Path.Combine(Bgm, ".gitkeep"), new byte[0]);
 				File.Copy(ToneMp3(), Mp3);
 				GlobalInstance g = GlobalInstance.Instance;
-				GameHost.Set(g, "bgmPath", Bgm);
-				GameHost.Set(g, "wavPath", Wav);
-				GameHost.Set(g, "savebgmPath", List);
+				Player.Scenes.Set(g, "bgmPath", Bgm);
+				Player.Scenes.Set(g, "wavPath", Wav);
+				Player.Scenes.Set(g, "savebgmPath", List);
 			}
 		}
 
@@ -48,7 +48,7 @@ namespace Game.Tests
 			if (GameObject.Find("Test Scene") == null)
 				new GameObject("Test Scene").AddComponent<TestScene>();
 			WhiteCityManager manager = new GameObject("WhiteCityManager").AddComponent<WhiteCityManager>();
-			GameHost.Set(manager, "m_LoadingUI", new GameObject("Loading"));
+			Player.Scenes.Set(manager, "m_LoadingUI", new GameObject("Loading"));
 			bool ended = false;
 			manager.endLoadingAction = () => ended = true;
 			manager.CheckBGM();

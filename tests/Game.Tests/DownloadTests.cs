@@ -22,7 +22,7 @@ namespace Game.Tests
 				EngineLoop.SceneLoader = Player.Scenes.Create;
 				EngineLoop.LoadFirstScene("AssetDownload");
 				var download = UnityEngine.Object.FindObjectOfType<UpadteAssetBundle>();
-				GameHost.Set(download, "m_IsSkip", skip);
+				Player.Scenes.Set(download, "m_IsSkip", skip);
 				reachedIntro = EngineLoop.RunUntil(() => EngineLoop.SceneHistory.Contains("Intro"), 5f);
 				return download;
 			}

@@ -24,7 +24,7 @@ namespace Game.Tests
 					Application.systemLanguage = language;
 					var label = new GameObject("Label");
 					label.AddComponent<Text>();
-					GameHost.Set(label.AddComponent<LocalizedText>(), "m_Key", "exit");
+					Player.Scenes.Set(label.AddComponent<LocalizedText>(), "m_Key", "exit");
 					EngineLoop.Frame();
 
 					Assert.Equal(expected, label.GetComponent<Text>().text);
@@ -162,9 +162,9 @@ namespace Game.Tests
 			var go = new GameObject("Fade");
 			Image image = go.AddComponent<Image>();
 			FadeScreen fade = go.AddComponent<FadeScreen>();
-			GameHost.Set(fade, "m_FadeImage", image);
-			GameHost.Set(fade, "m_FadeColor", Color.black);
-			GameHost.Set(fade, "m_FadeTime", 1f);
+			Player.Scenes.Set(fade, "m_FadeImage", image);
+			Player.Scenes.Set(fade, "m_FadeColor", Color.black);
+			Player.Scenes.Set(fade, "m_FadeTime", 1f);
 			EngineLoop.Frame();
 			return fade;
 		}

@@ -227,13 +227,13 @@ namespace Game.Tests
 				var normalSprite = new Sprite();
 				var pressedSprite = new Sprite();
 				image.sprite = normalSprite;
-				GameHost.Set(button, "activeStyle", style);
-				GameHost.Set(button, "normalObject", normal);
-				GameHost.Set(button, "pressedObject", pressed);
-				GameHost.Set(button, "mainImage", image);
-				GameHost.Set(button, "normalSprite", normalSprite);
-				GameHost.Set(button, "pressedSprite", pressedSprite);
-				GameHost.Set(button, "pressedColor", Color.gray);
+				Player.Scenes.Set(button, "activeStyle", style);
+				Player.Scenes.Set(button, "normalObject", normal);
+				Player.Scenes.Set(button, "pressedObject", pressed);
+				Player.Scenes.Set(button, "mainImage", image);
+				Player.Scenes.Set(button, "normalSprite", normalSprite);
+				Player.Scenes.Set(button, "pressedSprite", pressedSprite);
+				Player.Scenes.Set(button, "pressedColor", Color.gray);
 				button.changeObject = true;
 				System.Func<object[]> look = () => new object[] { normal.activeSelf, pressed.activeSelf, image.sprite, image.color };
 

@@ -124,7 +124,7 @@ namespace Game.Tests
 				if (masked is byte[] bytes)
 					bytes[0] ^= 1;
 				else
-					GameHost.Set(protectedValue, "_value", FlipLowBit(masked));
+					Player.Scenes.Set(protectedValue, "_value", FlipLowBit(masked));
 				property.GetValue(protectedValue);
 
 				Assert.True(EngineLoop.QuitRequested);

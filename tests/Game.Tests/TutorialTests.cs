@@ -71,7 +71,7 @@ namespace Game.Tests
 
 		void Expire()
 		{
-			GameHost.Set(main, "checkPlayDeltaTime", 0.01f);
+			Player.Scenes.Set(main, "checkPlayDeltaTime", 0.01f);
 			Assert.True(EngineLoop.RunUntil(() => Get<float>("checkPlayDeltaTime") > 1f, 1f));
 			// Lets FindHelipadPosition pick the next spot, as the 40 s between expiries would.
 			EngineLoop.Run(0.5f);
@@ -147,12 +147,12 @@ namespace Game.Tests
 			using (new GameHost())
 			{
 				Start(true);
-				GameHost.Set(main, "currentLandingCount", score);
+				Player.Scenes.Set(main, "currentLandingCount", score);
 				GameHost.Call(main, "CalculateLandingLimitTime");
 				Assert.Equal(seconds, Get<float>("checkPlayDeltaTime"));
 				Assert.True(Get<bool>("isCheckLandingTime"));
 
-				GameHost.Set(main, "currentLandingCount", score + 40);
+				Player.Scenes.Set(main, "currentLandingCount", score + 40);
 				GameHost.Call(main, "CalculateLandingLimitTime");
 				Assert.Equal(seconds, Get<float>("checkPlayDeltaTime"));
 			}
@@ -165,7 +165,7 @@ namespace Game.Tests
 			{
 				Start(true);
 				TakeOff();
-				GameHost.Set(main, "currentLandingCount", 1);
+				Player.Scenes.Set(main, "currentLandingCount", 1);
 				Expire();
 				Expire();
 				Assert.Equal(1, Get<int>("currentLandingCount"));
