@@ -83,14 +83,8 @@ namespace UnityEngine
 		public static Texture2D whiteTexture { get; } = new Texture2D(4, 4) { name = "UnityWhite" };
 	}
 
-	public class Mesh : Object
-	{
-	}
-
 	public sealed class MeshFilter : Component
 	{
-		public Mesh mesh { get; set; }
-		public Mesh sharedMesh { get; set; }
 	}
 
 	public static class StaticBatchingUtility

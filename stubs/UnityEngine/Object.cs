@@ -378,8 +378,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
 		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)
@@ -536,8 +534,6 @@ namespace UnityEngine
 
 		public bool useGUILayout { get; set; } = true;
 
-		public static void print(object message) { Debug.Log(message); }
-
 		/// <summary>Awake once, then OnEnable when enabled; Start is queued for the next frame.</summary>
 		internal void OnBecameActive()
 		{
@@ -588,8 +584,6 @@ namespace UnityEngine
 		public void StopCoroutine(Coroutine routine) { EngineLoop.StopCoroutine(routine); }
 
 		public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutine(this, routine); }
-
-		public void StopAllCoroutines() { EngineLoop.StopCoroutines(this); }
 
 		public void Invoke(string methodName, float time) { EngineLoop.Invoke(this, methodName, time, -1f); }
 

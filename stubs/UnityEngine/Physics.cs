@@ -79,7 +79,6 @@ namespace UnityEngine
 
 	public struct WheelFrictionCurve
 	{
-		public float stiffness { get; set; }
 	}
 
 	public struct WheelHit

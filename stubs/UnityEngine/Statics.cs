@@ -59,7 +59,6 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -68,14 +67,11 @@ namespace UnityEngine
 		private static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
 		private static readonly HashSet<KeyCode> previousKeys = new HashSet<KeyCode>();
 		private static readonly bool[] buttons = new bool[3];
-		private static readonly bool[] previousButtons = new bool[3];
 		private static readonly HashSet<KeyCode> frameKeys = new HashSet<KeyCode>();
 		private static readonly bool[] frameButtons = new bool[3];
 
 		/// <summary>host: the touches of this frame.</summary>
 		public static readonly List<Touch> Touches = new List<Touch>();
-
-		public static Vector3 mousePosition { get; set; }
 
 		/// <summary>host: holds a key down from the next frame until released.</summary>
 		public static void SetKey(KeyCode key, bool down)
@@ -96,7 +92,7 @@ namespace UnityEngine
 			frameKeys.Clear();
 			Touches.Clear();
 			for (int i = 0; i < buttons.Length; i++)
-				buttons[i] = previousButtons[i] = frameButtons[i] = false;
+				buttons[i] = frameButtons[i] = false;
 		}
 
 		internal static void BeginFrame()
@@ -105,24 +101,12 @@ namespace UnityEngine
 			previousKeys.UnionWith(frameKeys);
 			frameKeys.Clear();
 			frameKeys.UnionWith(keys);
-			for (int i = 0; i < buttons.Length; i++)
-			{
-				previousButtons[i] = frameButtons[i];
-				frameButtons[i] = buttons[i];
-			}
+			Array.Copy(buttons, frameButtons, buttons.Length);
 		}
-
-		public static bool GetKey(KeyCode key) { return frameKeys.Contains(key); }
 
 		public static bool GetKeyDown(KeyCode key) { return frameKeys.Contains(key) && !previousKeys.Contains(key); }
 
-		public static bool GetKeyUp(KeyCode key) { return !frameKeys.Contains(key) && previousKeys.Contains(key); }
-
 		public static bool GetMouseButton(int button) { return frameButtons[button]; }
-
-		public static bool GetMouseButtonDown(int button) { return frameButtons[button] && !previousButtons[button]; }
-
-		public static bool GetMouseButtonUp(int button) { return !frameButtons[button] && previousButtons[button]; }
 
 		public static bool anyKey
 		{
@@ -244,8 +228,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
 

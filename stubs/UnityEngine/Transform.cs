@@ -44,10 +44,6 @@ namespace UnityEngine
 			m_Parent.m_Children.Insert(Mathf.Clamp(index, 0, m_Parent.m_Children.Count), this);
 		}
 
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
 		public Transform Find(string n)
 		{
 			Transform current = this;

@@ -15,8 +15,6 @@ namespace UnityEngine.Video
 
 		public bool isPlaying { get { return m_StartTime >= 0f && Time.time - m_StartTime < length; } }
 
-		public void Prepare() { isPrepared = true; }
-
 		public void Play()
 		{
 			isPrepared = true;
