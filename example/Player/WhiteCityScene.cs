@@ -1,8 +1,9 @@
 // The WhiteCity scene's objects, as its scene file and the whitecity bundle would hold them: the
 // race canvas with its WhiteCity root script, the WhiteCityManager and CheckPointManager (given the
-// course data under src/WhiteCity/Data), the cameras, the car, the two flight drones, the
-// checkpoints, sign arrows, candies, stars and guide lines the course data places. Each root is
-// filled while inactive and then woken, as a scene's objects wake only once all their fields are set.
+// course data under src/WhiteCity/Data), the serial controller's SerialConnector, the cameras, the
+// car, the two flight drones, the checkpoints, sign arrows, candies, stars and guide lines the course
+// data places. Each root is filled while inactive and then woken, as a scene's objects wake only once
+// all their fields are set.
 using System;
 using System.IO;
 using System.Linq;
@@ -27,6 +28,7 @@ namespace Player
 		public static global::WhiteCity.WhiteCity Create()
 		{
 			new GameObject("Test Scene").AddComponent<TestScene>();
+			new GameObject("SerialConnector").AddComponent<SerialCommunication.SerialConnector>();
 
 			GameObject cameras = Root("Cameras");
 			GameObject ready = Obj("ReadyCamera", cameras.transform);

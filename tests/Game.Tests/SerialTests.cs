@@ -16,14 +16,6 @@ namespace Game.Tests
 {
 	public class SerialTests
 	{
-		private static readonly string RegistryPath = Path.Combine(Path.GetTempPath(), "game-tests-registry-" + Process.GetCurrentProcess().Id);
-
-		static SerialTests()
-		{
-			// Mono reads HKLM from MONO_REGISTRY_PATH (else /etc/mono/registry), once per process.
-			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", RegistryPath);
-		}
-
 		private static DFController Left { get { return GlobalInstance.Instance.ControllerLeft; } }
 
 		private static DFController Right { get { return GlobalInstance.Instance.ControllerRight; } }
@@ -36,10 +28,23 @@ namespace Game.Tests
 			public Device Device;
 			public string Connected, Closed;
 
-			public Rig()
+			/// <summary>With race, the connector is the one the race scene holds, and the race is started.</summary>
+			public Rig(bool race = false)
 			{
-				GlobalInstance.Instance.PlayGame = true;
-				Connector = new GameObject("SerialConnector").AddComponent<SerialConnector>();
+				GlobalInstance.Instance.PlayGame = !race;
+				if (race)
+				{
+					EngineLoop.SceneLoader = Player.Scenes.Create;
+					GlobalInstance.Instance.SelectDrone = DroneType.LorvovanDrive;
+					GlobalInstance.Instance.CurrentGameMode = GameMode.Game_Drive;
+					Manager.LoadSceneManager.MoveScene("MainMenu", "WhiteCity", false);
+					Assert.True(EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<WhiteCity.WhiteCity>() != null && !GameHost.Get<bool>(UnityEngine.Object.FindObjectOfType<WhiteCity.WhiteCity>(), "isInitScene"), 10f));
+					Input.SetKey(KeyCode.Space, true);
+					EngineLoop.Frame();
+					Input.SetKey(KeyCode.Space, false);
+					Assert.True(EngineLoop.RunUntil(() => GlobalInstance.Instance.PlayGame, 30f));
+				}
+				Connector = race ? UnityEngine.Object.FindObjectOfType<SerialConnector>() : new GameObject("SerialConnector").AddComponent<SerialConnector>();
 				Connector.connectAction = port => Connected = port;
 				Connector.disconnectAction = message => Closed = message;
 			}
@@ -53,8 +58,8 @@ namespace Game.Tests
 			{
 				UnityEngine.Object.DestroyImmediate(Connector.gameObject);
 				Device?.Dispose();
-				if (Directory.Exists(RegistryPath))
-					Directory.Delete(RegistryPath, true);
+				if (Directory.Exists(GameHost.RegistryPath))
+					Directory.Delete(GameHost.RegistryPath, true);
 				Host.Dispose();
 			}
 		}
@@ -135,6 +140,24 @@ namespace Game.Tests
 				Assert.Equal(-0.5, Left.x, 3);
 				Assert.Equal(0.2, Right.y, 3);
 				Assert.Empty(buffer);
+			}
+		}
+
+		[Fact]
+		public void RaceConnectorClosesALostPortAndTheSearchFindsTheDeviceAgain()
+		{
+			using (var rig = new Rig(race: true))
+			{
+				rig.StartDevice();
+				Assert.True(Until(() => rig.Connected != null));
+				rig.Device.Dispose();
+				Assert.True(Until(() => rig.Closed != null));
+				Assert.Null(GameHost.Get<SerialPort>(rig.Connector, "serialPort"));
+				rig.Connected = null;
+				rig.StartDevice();
+				Assert.True(Until(() => rig.Connected != null));
+				rig.Device.Write(Device.JoystickFrame(50, 0, 0, 0));
+				Assert.True(Until(() => Left.x != 0));
 			}
 		}
 
