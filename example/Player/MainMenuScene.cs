@@ -1,6 +1,7 @@
 // The MainMenu scene's objects, as its scene file would hold them: the menu canvas with its
 // MainMenu root script, the cameras and drone parts it links by name, the looping stage list (six
-// bars, stages WhiteCity and Tutorial in turn), the drone choice menus, the fade and the exit popup.
+// bars, stages WhiteCity and Tutorial in turn), the drone choice menus, the fade and the exit popup;
+// the stage, play and exit labels take the localized texts.
 using Common;
 using Global;
 using Menu;
@@ -81,8 +82,7 @@ namespace Player
 				bar[i] = Button(Stages[i % Stages.Length], row, () => { });
 				bg[i] = Rect("BG", bar[i]).gameObject.AddComponent<Image>();
 				fg[i] = Rect("FG", bar[i]).gameObject.AddComponent<Image>();
-				text[i] = Rect("Text", bar[i]).gameObject.AddComponent<Text>();
-				text[i].text = Stages[i % Stages.Length];
+				text[i] = Label(Stages[i % Stages.Length].ToLowerInvariant(), bar[i]);
 			}
 			for (int i = 0; i < bars; i++)
 			{
@@ -98,7 +98,7 @@ namespace Player
 				panel.gameObject.SetActive(false);
 				droneMenus[s] = new SelectDroneMenu { m_IsAvailable = true, m_Object = panel.gameObject, m_MenuAni = panel.AddComponent<Animator>() };
 				droneMenus[s].m_Button = new[] { DroneButton("ButtonLorvovan", panel, menu.ButtonLorvovan), DroneButton("ButtonLorvovanDrive", panel, menu.ButtonLorvovanDrive), DroneButton("ButtonLightrone", panel, menu.ButtonLightrone) };
-				Button("Play", panel, menu.ButtonPlay);
+				Label("play", Button("Play", panel, menu.ButtonPlay));
 				Button("Close", panel, () => menu.ButtonCloseSelectDrone(stage));
 			}
 
@@ -109,6 +109,7 @@ namespace Player
 			Scenes.Set(fadeScreen, "m_FadeTime", 1f);
 			RectTransform popupExit = Rect("PopupExit", root.transform);
 			popupExit.gameObject.SetActive(false);
+			Label("exit", popupExit);
 			Button("Yes", popupExit, menu.ButtonExit);
 			Button("No", popupExit, menu.ButtonExitNo);
 
@@ -157,6 +158,14 @@ namespace Player
 			RectTransform rect = Rect(name, parent);
 			rect.AddComponent<Button>().onClick.AddListener(click);
 			return rect;
+		}
+
+		/// <summary>A label that LocalizedText fills from the table of the player's language when it wakes.</summary>
+		static Text Label(string key, Transform parent)
+		{
+			Text text = Rect("Text", parent).AddComponent<Text>();
+			Scenes.Set(text.AddComponent<Localization.LocalizedText>(), "m_Key", key);
+			return text;
 		}
 
 		/// <summary>A drone button whose pressed look is its "Pressed" child.</summary>

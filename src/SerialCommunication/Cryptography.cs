@@ -45,7 +45,7 @@ namespace SerialCommunication
             FileStream fsIn = new FileStream(fileIn,
                 FileMode.Open, FileAccess.Read);
             FileStream fsOut = new FileStream(fileOut,
-                FileMode.OpenOrCreate, FileAccess.Write);
+                FileMode.Create, FileAccess.Write);
             PasswordDeriveBytes pdb = new PasswordDeriveBytes(Password,
             new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00,
                                          0x00, 0x00, 0x00, 0x00, 0x00 });
@@ -104,7 +104,7 @@ namespace SerialCommunication
             FileStream fsIn = new FileStream(fileIn,
                 FileMode.Open, FileAccess.Read);
             FileStream fsOut = new FileStream(fileOut,
-                FileMode.OpenOrCreate, FileAccess.Write);
+                FileMode.Create, FileAccess.Write);
             PasswordDeriveBytes pdb = new PasswordDeriveBytes(Password,
             new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00,
                                          0x00, 0x00, 0x00, 0x00, 0x00 });

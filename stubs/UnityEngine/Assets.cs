@@ -148,13 +148,15 @@ namespace UnityEngine
 		public Object asset { get; internal set; }
 	}
 
-	/// <summary>Plain: a bundle holds one blank placeholder GameObject named after the bundle file.</summary>
+	/// <summary>Plain: a bundle file (a blank placeholder) holds one blank GameObject named after it; no file gives no bundle.</summary>
 	public sealed class AssetBundle : Object
 	{
 		private string[] m_AssetNames;
 
 		public static AssetBundleCreateRequest LoadFromFileAsync(string path)
 		{
+			if (!File.Exists(path))
+				return new AssetBundleCreateRequest { isDone = true };
 			var bundle = new AssetBundle { name = Path.GetFileNameWithoutExtension(path) };
 			bundle.m_AssetNames = new[] { bundle.name.ToLowerInvariant() };
 			return new AssetBundleCreateRequest { assetBundle = bundle, isDone = true };

@@ -106,11 +106,15 @@ namespace UnityEngine
 
 		public static bool GetKeyDown(KeyCode key) { return frameKeys.Contains(key) && !previousKeys.Contains(key); }
 
-		public static bool GetMouseButton(int button) { return frameButtons[button]; }
+		/// <summary>A touch that is down reads as button 0 (Unity's simulateMouseWithTouches, on by default).</summary>
+		public static bool GetMouseButton(int button)
+		{
+			return frameButtons[button] || (button == 0 && Touches.Exists(t => t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled));
+		}
 
 		public static bool anyKey
 		{
-			get { return frameKeys.Count > 0 || Array.IndexOf(frameButtons, true) >= 0; }
+			get { return frameKeys.Count > 0 || Array.IndexOf(frameButtons, true) >= 0 || GetMouseButton(0); }
 		}
 
 		public static int touchCount { get { return Touches.Count; } }

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Global;
 using Manager;
 using UnityEngine;
@@ -26,6 +27,15 @@ namespace Game.Tests
 				Assert.NotNull(GameObject.Find("mainmenu(Clone)"));
 				// Init waits for the font and three seconds; StartScene waits one.
 				Assert.True(Time.time > 4f);
+
+				// A tap passes the first run's title; the stage bars and the exit popup show the player's language.
+				var menu = Object.FindObjectOfType<Menu.MainMenu>();
+				Input.Touches.Add(new Touch { phase = TouchPhase.Began });
+				Assert.True(EngineLoop.RunUntil(() => !GameHost.Get<bool>(menu, "isTitle"), 10f));
+				Input.SetKey(KeyCode.Escape, true);
+				EngineLoop.Run(0.05f);
+				Assert.Equal(new[] { "White City", "Landing Tutorial", "Exit" },
+					GameHost.Get<Text[]>(menu, "m_SelectGameText").Take(2).Concat(new[] { GameObject.Find("MainMenu/PopupExit/Text").GetComponent<Text>() }).Select(label => label.text));
 			}
 		}
 
@@ -52,13 +62,18 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact]
-		public void IntroSkipsOnAClickOnlyAfterAFifthOfASecond()
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void IntroSkipsOnAClickOrATapOnlyAfterAFifthOfASecond(bool tap)
 		{
 			using (new GameHost())
 			{
 				StartIntro();
-				Input.SetMouseButton(0, true);
+				if (tap)
+					Input.Touches.Add(new Touch { phase = TouchPhase.Stationary });
+				else
+					Input.SetMouseButton(0, true);
 				EngineLoop.Run(0.15f);
 				Assert.Equal(new[] { "Intro" }, EngineLoop.SceneHistory);
 

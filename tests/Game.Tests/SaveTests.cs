@@ -162,6 +162,12 @@ namespace Game.Tests
 				Cryptography.Decrypt(encrypted, decrypted, "pw");
 				Assert.NotEqual(File.ReadAllBytes(plain), File.ReadAllBytes(encrypted));
 				Assert.Equal(File.ReadAllText(plain), File.ReadAllText(decrypted));
+
+				// Written over the longer files of the round trip above, nothing of them is left.
+				File.WriteAllText(plain, "short");
+				Cryptography.Encrypt(plain, encrypted, "pw");
+				Cryptography.Decrypt(encrypted, decrypted, "pw");
+				Assert.Equal("short", File.ReadAllText(decrypted));
 			}
 		}
 
