@@ -1481,9 +1481,23 @@ namespace WhiteCity
             PlaySound((int)EffectClip.Clip_TimeAlert, 1f, false);
         }
 
+        /// <summary>
+        /// The player's own music, when CheckBGM loaded any, takes the place of the race's: the
+        /// first clip, playing at once if the race music already plays.
+        /// </summary>
         private void OnEndLoading()
         {
+            if (GlobalInstance.Instance.BGMClip.Count == 0)
+            {
+                return;
+            }
 
+            bool isPlaying = m_BGM.isPlaying;
+            m_BGM.clip = GlobalInstance.Instance.BGMClip[0];
+            if (isPlaying)
+            {
+                m_BGM.Play();
+            }
         }
 
         private void OnGameOver()

@@ -497,13 +497,24 @@ namespace WhiteCity
 
         /// <summary>
         /// Writes each listed mp3 as a wav at its wavPath, one file a frame, records the list and
-        /// goes on to load the wavs.
+        /// goes on to load the wavs. A file that does not decode gets no wav and is not listed.
         /// </summary>
         IEnumerator ConvertMp3ToWav(List<WavFile> wavList, bool isCreate)
         {
             for (int i = 0; i < wavList.Count; i++)
             {
-                WriteWavFile(wavList[i].mp3Path, wavList[i].wavPath);
+                try
+                {
+                    WriteWavFile(wavList[i].mp3Path, wavList[i].wavPath);
+                }
+                catch (Exception _e)
+                {
+                    Debug.Log("BGM skipped, " + wavList[i].mp3Path + ": " + _e.Message);
+                    File.Delete(wavList[i].wavPath);
+                    string name = wavList[i].name;
+                    bgmList.RemoveAll(x => x.name.Equals(name));
+                    wavList.RemoveAt(i--);
+                }
                 yield return null;
             }
 

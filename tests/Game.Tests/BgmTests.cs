@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Global;
 using UnityEngine;
@@ -129,6 +130,25 @@ namespace Game.Tests
 
 				Assert.InRange(Assert.Single(GlobalInstance.Instance.BGMClip).length, expectedLength - 0.1f, expectedLength + 0.1f);
 				Assert.Equal(saved, File.ReadAllLines(p.List));
+			}
+		}
+
+		[Fact]
+		public void TheRaceSkipsAFileThatIsNoMp3AndPlaysThePlayersFirstClip()
+		{
+			using (GameHost host = new GameHost())
+			{
+				Paths p = new Paths(host);
+				File.Copy(p.Mp3, Path.Combine(p.Bgm, "tone2.mp3"));
+				File.WriteAllText(Path.Combine(p.Bgm, "notes.mp3"), "not an mp3");
+				global::WhiteCity.WhiteCity race = Player.WhiteCityScene.Create();
+				GameObject loading = GameHost.Get<GameObject>(GameHost.Get<WhiteCityManager>(race, "m_GameManager"), "m_LoadingUI");
+				Assert.True(EngineLoop.RunUntil(() => !loading.activeSelf, 15f));
+
+				Assert.Equal(new[] { "tone.wav", "tone2.wav" }, Array.ConvertAll(Directory.GetFiles(p.Wav), Path.GetFileName).OrderBy(n => n));
+				Assert.Equal(8, File.ReadAllLines(p.List).Length);
+				Assert.Equal(2, GlobalInstance.Instance.BGMClip.Count);
+				Assert.Same(GlobalInstance.Instance.BGMClip[0], GameHost.Get<AudioSource>(race, "m_BGM").clip);
 			}
 		}
 
