@@ -41,7 +41,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Past the flyover (a key) and the countdown: the clock runs.</summary>
-		private static Race StartRace(DroneType drone, int seed = 1)
+		internal static Race StartRace(DroneType drone, int seed = 1)
 		{
 			Race race = LoadRace(drone, seed);
 			Input.SetKey(KeyCode.Space, true);

@@ -31,19 +31,9 @@ namespace Game.Tests
 			/// <summary>With race, the connector is the one the race scene holds, and the race is started.</summary>
 			public Rig(bool race = false)
 			{
-				GlobalInstance.Instance.PlayGame = !race;
+				GlobalInstance.Instance.PlayGame = true;
 				if (race)
-				{
-					EngineLoop.SceneLoader = Player.Scenes.Create;
-					GlobalInstance.Instance.SelectDrone = DroneType.LorvovanDrive;
-					GlobalInstance.Instance.CurrentGameMode = GameMode.Game_Drive;
-					Manager.LoadSceneManager.MoveScene("MainMenu", "WhiteCity", false);
-					Assert.True(EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<WhiteCity.WhiteCity>() != null && !GameHost.Get<bool>(UnityEngine.Object.FindObjectOfType<WhiteCity.WhiteCity>(), "isInitScene"), 10f));
-					Input.SetKey(KeyCode.Space, true);
-					EngineLoop.Frame();
-					Input.SetKey(KeyCode.Space, false);
-					Assert.True(EngineLoop.RunUntil(() => GlobalInstance.Instance.PlayGame, 30f));
-				}
+					RaceTests.StartRace(DroneType.LorvovanDrive);
 				Connector = race ? UnityEngine.Object.FindObjectOfType<SerialConnector>() : new GameObject("SerialConnector").AddComponent<SerialConnector>();
 				Connector.connectAction = port => Connected = port;
 				Connector.disconnectAction = message => Closed = message;
