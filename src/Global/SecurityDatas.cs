@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Linq;
 
 namespace Global
 {
@@ -71,9 +72,8 @@ namespace Global
         {
             get
             {
-                // Needs at least four bytes, so the value must have at least two UTF-16 characters
-                // or ToInt32 throws.
-                int valToInt = BitConverter.ToInt32(_value, 0);
+                // Zero bytes fill a value shorter than two UTF-16 characters (4 bytes) for ToInt32.
+                int valToInt = BitConverter.ToInt32(_value.Concat(new byte[4]).ToArray(), 0);
                 int checksum = _key * valToInt ^ _key;
                 if (_checksum != checksum)
                 {
@@ -84,10 +84,9 @@ namespace Global
             set
             {
                 byte[] valToByte = System.Text.Encoding.Unicode.GetBytes(value);
-                // Throws here as well for an empty or one-character string.
-                int valToInt = BitConverter.ToInt32(valToByte, 0);
+                int valToInt = BitConverter.ToInt32(valToByte.Concat(new byte[4]).ToArray(), 0);
 
-                UnityEngine.Random.InitState(DateTime.Today.Millisecond);
+                UnityEngine.Random.InitState(UnityEngine.Random.Range(0, int.MaxValue));
                 _key = (int)UnityEngine.Random.Range(0, int.MaxValue);
                 _checksum = _key * valToInt ^ _key;
                 _value = valToByte;

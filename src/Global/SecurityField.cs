@@ -44,7 +44,7 @@ namespace Global
 				BitConverter.GetBytes( (short) value ).CopyTo( byteArray, 0 );
 				int intData = BitConverter.ToInt32( byteArray, 0 );
 
-				UnityEngine.Random.InitState( DateTime.Today.Millisecond );
+				UnityEngine.Random.InitState( UnityEngine.Random.Range( 0, int.MaxValue ) );
 				_key = UnityEngine.Random.Range( 0, int.MaxValue );
 				_value = ~( int.MaxValue - intData ) ^ _key;
 				_checksum = _key * _value ^ _key;
@@ -77,7 +77,7 @@ namespace Global
 
 			set
 			{
-				UnityEngine.Random.InitState( DateTime.Today.Millisecond );
+				UnityEngine.Random.InitState( UnityEngine.Random.Range( 0, int.MaxValue ) );
 				_key = UnityEngine.Random.Range( 0, int.MaxValue );
                 _value = ~( int.MaxValue - value ) ^ _key;
 				_checksum = _key * _value ^ _key;

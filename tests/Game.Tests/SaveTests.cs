@@ -102,6 +102,7 @@ namespace Game.Tests
 		[InlineData(typeof(Global.SecurityInt64), -9000000000L)]
 		[InlineData(typeof(Global.SecurityUInt64), 18000000000000000000UL)]
 		[InlineData(typeof(Global.SecurityString), "drone")]
+		[InlineData(typeof(Global.SecurityString), "d")]
 		[InlineData(typeof(Lorvovan.Security.SecurityByte), (byte)200)]
 		[InlineData(typeof(Lorvovan.Security.SecurityInt32), -123456)]
 		[InlineData(typeof(Lorvovan.Security.SecurityUInt32), 4000000000u)]
@@ -109,6 +110,7 @@ namespace Game.Tests
 		[InlineData(typeof(Lorvovan.Security.SecurityInt64), -9000000000L)]
 		[InlineData(typeof(Lorvovan.Security.SecurityUInt64), 18000000000000000000UL)]
 		[InlineData(typeof(Lorvovan.Security.SecurityString), "drone")]
+		[InlineData(typeof(Lorvovan.Security.SecurityString), "d")]
 		public void ProtectedValueReadsBackAndAsksToQuitWhenItsMemoryIsChanged(Type type, object value)
 		{
 			using (new GameHost())
@@ -120,6 +122,8 @@ namespace Game.Tests
 				Assert.False(EngineLoop.QuitRequested);
 				object masked = GameHost.Get<object>(protectedValue, "_value");
 				Assert.NotEqual(value, masked);
+				// The same value written again takes another key.
+				Assert.NotEqual(GameHost.Get<object>(protectedValue, "_key"), GameHost.Get<object>(Activator.CreateInstance(type, value), "_key"));
 
 				if (masked is byte[] bytes)
 					bytes[0] ^= 1;

@@ -46,7 +46,7 @@ namespace Lorvovan.Security
 
                 // Reseeding sets Unity's global random state, which every other UnityEngine.Random
                 // user shares.
-                UnityEngine.Random.seed = DateTime.Today.Millisecond;
+                UnityEngine.Random.seed = UnityEngine.Random.Range(0, int.MaxValue);
                 this._key = UnityEngine.Random.Range(0, int.MaxValue);
                 this._value = ~(int.MaxValue - tmp_value) ^ this._key;
                 // Each write picks a new key, so the stored fields change even when the same value

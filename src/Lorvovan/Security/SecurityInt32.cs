@@ -38,7 +38,7 @@ namespace Lorvovan.Security
             set
             {
                 // _key and _checksum encapsulated the value in our class so that others can't see it
-                UnityEngine.Random.seed = DateTime.Today.Millisecond;
+                UnityEngine.Random.seed = UnityEngine.Random.Range(0, int.MaxValue);
                 this._key = UnityEngine.Random.Range(0, int.MaxValue);
                 this._value = ~(int.MaxValue - value) ^ this._key;
                 // The checksum is computed from the key and the masked value, never from the plain

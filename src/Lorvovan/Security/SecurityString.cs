@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Text;
+using System.Linq;
 
 namespace Lorvovan.Security
 {
@@ -23,7 +24,7 @@ namespace Lorvovan.Security
             get
             {
                 // check security
-                int tmp_key = BitConverter.ToInt32(_value, 0);
+                int tmp_key = BitConverter.ToInt32(_value.Concat(new byte[4]).ToArray(), 0);
                 int checkSum = (_key * tmp_key) ^ _key;
                 // On a mismatch this requests Application.Quit, and the getter still returns the
                 // string.
@@ -39,13 +40,12 @@ namespace Lorvovan.Security
             {
                 // _key and _checksum encapsulated the value in our class so that others can't see it
                 byte[] tmp_value = Encoding.Unicode.GetBytes(value);
-                // A string needs at least two characters (4 bytes) here, or BitConverter.ToInt32
-                // throws.
-                int tmp_key = BitConverter.ToInt32(tmp_value, 0);
+                // A string shorter than two characters (4 bytes) is filled with zero bytes for ToInt32.
+                int tmp_key = BitConverter.ToInt32(tmp_value.Concat(new byte[4]).ToArray(), 0);
 
                 // Reseeding sets Unity's global random state, which other UnityEngine.Random users
                 // share.
-                UnityEngine.Random.seed = DateTime.Today.Millisecond;
+                UnityEngine.Random.seed = UnityEngine.Random.Range(0, int.MaxValue);
                 this._key = UnityEngine.Random.Range(0, int.MaxValue);
                 this._checksum = (_key * tmp_key) ^ _key;
                 _value = tmp_value;
