@@ -111,18 +111,22 @@ namespace SerialCommunication
             Rijndael alg = Rijndael.Create();
             alg.Key = pdb.GetBytes(32);
             alg.IV = pdb.GetBytes(16);
-            CryptoStream cs = new CryptoStream(fsOut,
-                alg.CreateDecryptor(), CryptoStreamMode.Write);
-            int bufferLen = 4096;
-            byte[] buffer = new byte[bufferLen];
-            int bytesRead;
-            do
+            using (fsIn)
+            using (fsOut)
             {
-                bytesRead = fsIn.Read(buffer, 0, bufferLen);
-                cs.Write(buffer, 0, bytesRead);
-            } while (bytesRead != 0);
-            cs.Close();
-            fsIn.Close();
+                CryptoStream cs = new CryptoStream(fsOut,
+                    alg.CreateDecryptor(), CryptoStreamMode.Write);
+                int bufferLen = 4096;
+                byte[] buffer = new byte[bufferLen];
+                int bytesRead;
+                do
+                {
+                    bytesRead = fsIn.Read(buffer, 0, bufferLen);
+                    cs.Write(buffer, 0, bytesRead);
+                } while (bytesRead != 0);
+                cs.Close();
+                fsIn.Close();
+            }
         }
     };
 }

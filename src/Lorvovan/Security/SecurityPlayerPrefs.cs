@@ -446,14 +446,15 @@ namespace Lorvovan.Security
         /// </summary>
         private void SaveFile(string path, byte[] data)
         {
-            FileStream fileStream = new FileStream(Path.Combine(mPath.Value, path), FileMode.Create, FileAccess.Write);
-            BinaryWriter binaryWriter = new BinaryWriter(fileStream);
+            using (FileStream fileStream = new FileStream(Path.Combine(mPath.Value, path), FileMode.Create, FileAccess.Write))
+            using (BinaryWriter binaryWriter = new BinaryWriter(fileStream))
+            {
+                binaryWriter.Write(data, 0, data.Length);
+                binaryWriter.Flush();
 
-            binaryWriter.Write(data, 0, data.Length);
-            binaryWriter.Flush();
-
-            binaryWriter.Close();
-            fileStream.Close();
+                binaryWriter.Close();
+                fileStream.Close();
+            }
 
         }
 
