@@ -363,9 +363,17 @@ namespace Control
 			{
 				bodyEulerAngle.x = m_TiltMax;
 			}
+			else if(bodyEulerAngle.x < -m_TiltMax)
+			{
+				bodyEulerAngle.x = -m_TiltMax;
+			}
 			if(bodyEulerAngle.z > m_TiltMax)
 			{
 				bodyEulerAngle.z = m_TiltMax;
+			}
+			else if(bodyEulerAngle.z < -m_TiltMax)
+			{
+				bodyEulerAngle.z = -m_TiltMax;
 			}
 			m_Body.rotation = Quaternion.Slerp(m_Body.rotation, Quaternion.Euler(bodyEulerAngle), Time.deltaTime * m_SmoothRotateTime);
 

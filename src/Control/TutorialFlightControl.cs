@@ -163,9 +163,17 @@ namespace Control
 			{
 				vec.x = m_TiltMax;
 			}
+			else if(vec.x < -m_TiltMax)
+			{
+				vec.x = -m_TiltMax;
+			}
 			if(vec.z > m_TiltMax)
 			{
 				vec.z = m_TiltMax;
+			}
+			else if(vec.z < -m_TiltMax)
+			{
+				vec.z = -m_TiltMax;
 			}
 			m_Body.rotation = Quaternion.Slerp(m_Body.rotation, Quaternion.Euler(vec), Time.deltaTime * m_SmoothRotateTime);
 

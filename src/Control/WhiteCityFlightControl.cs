@@ -177,14 +177,15 @@ namespace Control
             if (isInitScene)
                 return;
 
-            // A collision applies collision drag for exactly one Move call. The next call restores
-            // the default drag.
+            // A collision's drag lasts until the next Move call, which restores the default drag
+            // and pushes the craft away (isCollision).
+            isCollision = isChangeDrag;
             if(isChangeDrag)
             {
                 isChangeDrag = false;
                 m_BodyRigidbody.drag = m_DefaultDrag;
             }
-            else if(roll == 0 && pitch == 0 && !isSlowDown)
+            else if(throttle == 0 && roll == 0 && pitch == 0 && !isSlowDown)
             {
                 isSlowDown = true;
                 m_BodyRigidbody.drag = m_BrakeDrag;
@@ -209,9 +210,9 @@ namespace Control
             float m_TempRollSpeed = m_RollSpeed;
             float m_TempPitchSpeed = m_PitchSpeed;
 
-            // While collision drag is active, fixed higher throttle and pitch speeds are used to
-            // push the craft away.
-            if (m_BodyRigidbody.drag == m_CollisionDrag)
+            // In the Move call after a collision, fixed higher throttle and pitch speeds are used
+            // to push the craft away.
+            if (isCollision)
             {
                 m_TempThrottleSpeed = 4000.0f;
                 m_TempPitchSpeed = 9000.0f;

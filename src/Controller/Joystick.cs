@@ -250,8 +250,8 @@ namespace Controller
                  */
                 float distance = Mathf.Sqrt(tmpX * tmpX + tmpY * tmpY);
                 // Each axis is clamped first, then the knob is pinned to the circle of radius
-                // m_MaxDistance in the same direction. tmpX and tmpY keep their clamped values, so
-                // a diagonal can report more than the circle: at 45 degrees with max 100, both
+                // m_MaxDistance in the finger's direction. tmpX and tmpY keep their clamped values,
+                // so a diagonal can report more than the circle: at 45 degrees with max 100, both
                 // stay near 100.
                 if (distance > m_MaxDistance)
                 {
@@ -265,7 +265,7 @@ namespace Controller
                     else if (tmpY < -m_MaxDistance)
                         tmpY = -m_MaxDistance;
 
-                    float t = Mathf.Atan2(tmpY, tmpX);
+                    float t = Mathf.Atan2(m_AnalogLever.localPosition.y - mDragStartPostion.y, m_AnalogLever.localPosition.x - mDragStartPostion.x);
 
                     float conversionX = mDragStartPostion.x + m_MaxDistance * Mathf.Cos(t);
                     float conversionY = mDragStartPostion.y + m_MaxDistance * Mathf.Sin(t);

@@ -98,11 +98,11 @@ namespace Controller
             {
                 m_Ani.enabled = true;
 
-                // Under tutorial control, takeoff is blocked at detailed steps 11 and 18 in any
-                // step, and at 5 only before step 4.
-                if ((mTutorialManager.TutorialStep < 4 && mTutorialManager.TutorialDetailedStep == 5)
+                // Under tutorial control, takeoff is blocked at detailed steps 5, 11 and 18 before
+                // step 4.
+                if (mTutorialManager.TutorialStep < 4 && (mTutorialManager.TutorialDetailedStep == 5
                     || mTutorialManager.TutorialDetailedStep == 11
-                    || mTutorialManager.TutorialDetailedStep == 18)
+                    || mTutorialManager.TutorialDetailedStep == 18))
                 {
                     return;
                 }
@@ -183,6 +183,9 @@ namespace Controller
 
         protected override void HideLever()
         {
+            // ShowLever's delayed call may have turned the animators off.
+            LeftLeverAnimator.enabled = true;
+            RightLeverAnimator.enabled = true;
             LeftLeverAnimator.SetTrigger("hide");
             RightLeverAnimator.SetTrigger("hide");
         }

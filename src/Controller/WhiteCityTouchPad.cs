@@ -64,14 +64,17 @@ namespace Controller
 
             // 시작시 조이스틱 비활성
             mLeftLever.LeverBG.enabled = false;
-            mRightLever.LeverFG.enabled = false;
+            mRightLever.LeverBG.enabled = false;
 
             mLeftLever.LeverBG.color = zero;
-            mRightLever.LeverFG.color = zero;
+            mRightLever.LeverBG.color = zero;
 		}
 
         protected override void HideLever()
         {
+            // ShowLever's delayed call may have turned the animators off.
+            LeftLeverAnimator.enabled = true;
+            RightLeverAnimator.enabled = true;
             LeftLeverAnimator.SetTrigger("hide");
             RightLeverAnimator.SetTrigger("hide");
         }

@@ -107,9 +107,9 @@ namespace WhiteCity
 
 			Vector3 direction = new Vector3(0, 0, 0);
 			float distance = Vector3.Distance(mBody.position, mDroneBody.position);
-			// Scale is kept proportional to the remaining distance. Example: at distance 5,
-			// distScale is 2, so the first frame sets the scale to about 2.5 times its original
-			// size, and it shrinks as the star closes in.
+			// Scale is kept proportional to the remaining distance past the 3-unit stop radius.
+			// Example: at distance 5, distScale is 2, so the scale starts at its original size and
+			// shrinks to zero as the star closes in.
 			float distScale = distance > 3.0f ? distance - 3.0f : distance;
 			Vector3 scaleRatio = mBody.localScale / distScale;
 
@@ -129,7 +129,7 @@ namespace WhiteCity
 											mBody.position.y + direction.y * velocity,
 											mBody.position.z + direction.z * velocity);
 
-				mBody.localScale = scaleRatio * distance;
+				mBody.localScale = scaleRatio * Mathf.Max(distance - 3.0f, 0f);
 
 				// The star stops within 3 units. That is the same radius used in distScale.
 				if (distance < 3.0f)

@@ -329,7 +329,7 @@ namespace WhiteCity
                         inputYaw = GlobalInstance.Instance.ControllerLeft.x;
                         inputPitch = GlobalInstance.Instance.ControllerRight.y;
 
-                        mFlightControl.Move(GlobalInstance.Instance.ControllerLeft.y, GlobalInstance.Instance.ControllerLeft.x,
+                        mFlightControl.Move(GlobalInstance.Instance.ControllerLeft.x, GlobalInstance.Instance.ControllerLeft.y,
                             GlobalInstance.Instance.ControllerRight.x, GlobalInstance.Instance.ControllerRight.y);
                     }
                     else
@@ -2038,8 +2038,8 @@ namespace WhiteCity
             if (GlobalInstance.Instance.CurrentGameMode != GameMode.Game_Flight)
                 return;
 
-            // The last star group is never enabled from here.
-            if (checkpointNum >= mStarItems.Length - 1)
+            // Passing the last checkpoint asks for a group past the last one.
+            if (checkpointNum >= mStarItems.Length)
                 return;
 
             int i = 0;

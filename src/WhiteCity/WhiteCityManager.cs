@@ -748,6 +748,10 @@ namespace WhiteCity
 
 			checkLimitTime = time;
 			lastCheckLimitTime = time;
+			checkTotalTime = 0f;
+			totalTimeMin = 0;
+			totalTimeSec = 0;
+			totalTimeMilliSec = 0;
 			limitTimeMin = time / 60;
 			limitTimeSec = time % 60;
 			SetNumGreenSprite(m_LimitMinOne, limitTimeMin);

@@ -213,11 +213,16 @@ namespace Game.Tests
 				{
 					PickUp(groups[0].items[i], "LorvovanFlight");
 					Assert.True(EngineLoop.RunUntil(() => drone.NitroGauge >= 0.05f * (i + 1) - 1e-4f, 3f));
+					// The star shrinks to nothing as it reaches the drone.
+					Assert.Equal(Vector3.zero, groups[0].items[i].transform.localScale);
 				}
 				Assert.True(GameObject.Find("StarSound").GetComponent<AudioSource>().isPlaying);
-				// Passing checkpoint 1 shows star group 2.
-				Touch(GameHost.Get<RaceCheckPoint[]>(race, "mFlightCheckPoint").Single(c => c.gameObject.activeSelf), "LorvovanFlight");
-				Assert.True(groups[2].items[0].GetComponent<BoxCollider>().enabled);
+				// Passing checkpoint n shows star group n + 1, up to the last (10) at checkpoint 9.
+				for (int n = 1; n <= 9; n++)
+				{
+					Touch(GameHost.Get<RaceCheckPoint[]>(race, "mFlightCheckPoint").Single(c => c.gameObject.activeSelf), "LorvovanFlight");
+					Assert.True(groups[n + 1].items[0].GetComponent<BoxCollider>().enabled);
+				}
 
 				race.ButtonNitro();
 				Assert.True(drone.OnNitro);
@@ -334,12 +339,44 @@ namespace Game.Tests
 				Race race = StartRace(DroneType.Lightrone);
 				WhiteCityTouchPad pad = GameHost.Get<WhiteCityTouchPad>(race, "m_TouchPad");
 				Transform drone = GameObject.Find("Lightrone").transform;
+				// Both sticks start alike: background clear, knob as drawn.
+				Assert.Equal(pad.LeftLever.LeverBG.color, pad.RightLever.LeverBG.color);
+				Assert.Equal(pad.LeftLever.LeverFG.color, pad.RightLever.LeverFG.color);
 				Assert.Equal(0f, drone.eulerAngles.y);
 				Drag(pad.LeftLever, pad.OnLeftLeverDrag, new Vector2(50f, 0f));
 				Assert.InRange(drone.eulerAngles.y, 1f, 180f);
 				Release();
 				Drag(pad.RightLever, pad.OnRightLeverDrag, new Vector2(0f, 80f));
 				Assert.InRange(drone.eulerAngles.x, 1f, 45f);
+			}
+		}
+
+		[Fact]
+		public void TheDroneBrakesOnlyWithoutInputAndAHitPushesItAway()
+		{
+			using (new GameHost())
+			{
+				Race race = StartRace(DroneType.Lorvovan);
+				WhiteCityTouchPad pad = GameHost.Get<WhiteCityTouchPad>(race, "m_TouchPad");
+				Transform drone = GameObject.Find("LorvovanFlight").transform;
+				Rigidbody body = drone.GetComponent<Rigidbody>();
+				EngineLoop.Run(0.1f);
+				Assert.Equal(1f, body.drag);
+				// Throttle alone takes the brake off, frame after frame.
+				Drag(pad.LeftLever, pad.OnLeftLeverDrag, new Vector2(0f, 60f));
+				for (int i = 0; i < 6; i++)
+				{
+					EngineLoop.Frame();
+					Assert.Equal(0.3f, body.drag);
+				}
+				Release();
+
+				Drag(pad.RightLever, pad.OnRightLeverDrag, new Vector2(0f, 60f));
+				float pitch = drone.eulerAngles.x;
+				drone.SendMessage("OnCollisionEnter", new Collision());
+				Assert.True(EngineLoop.RunUntil(() => body.drag != 3f, 0.1f));
+				// The push-away pitch speed turns the nose toward the full tilt (30) in that step.
+				Assert.InRange(drone.eulerAngles.x - pitch, 1.5f, 5f);
 			}
 		}
 

@@ -406,10 +406,31 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>A finger at the left stick's place on a 1920 by 1080 screen, moved by an offset.</summary>
-		static Touch Finger(float dx, float dy, TouchPhase phase)
+		/// <summary>A finger at the left (or right) stick's place on a 1920 by 1080 screen, moved by an offset.</summary>
+		static Touch Finger(float dx, float dy, TouchPhase phase, float x = 260f)
 		{
-			return new Touch { fingerId = 1, position = new Vector2(260f + dx, 240f + dy), phase = phase };
+			return new Touch { fingerId = 1, position = new Vector2(x + dx, 240f + dy), phase = phase };
+		}
+
+		[Theory]
+		[InlineData(0f, -100f)]
+		[InlineData(100f, 0f)]
+		public void RightStickTiltsTheDroneNoFurtherThanTheMaximumEitherWay(float dx, float dy)
+		{
+			using (new GameHost())
+			{
+				Start(true);
+				// A steeper tilt than the scene's, so that the full stick asks for more than the 20 degree maximum.
+				Player.Scenes.Set(flight, "m_Tilt", 10f);
+				TakeOff();
+				Input.Touches.Add(Finger(0f, 0f, TouchPhase.Began, 1660f));
+				pad.OnRightLeverDrag();
+				EngineLoop.Frame();
+				Input.Touches[0] = Finger(dx, dy, TouchPhase.Moved, 1660f);
+				EngineLoop.Run(1f);
+				Vector3 tilt = drone.eulerAngles;
+				Assert.InRange(360f - (dx == 0f ? tilt.x : tilt.z), 15f, 20.01f);
+			}
 		}
 
 		[Fact]
@@ -443,6 +464,7 @@ namespace Game.Tests
 		[InlineData(150f, 0f, 100f, 0f)]
 		[InlineData(0f, -150f, 0f, -100f)]
 		[InlineData(150f, 150f, 100f, 100f)]
+		[InlineData(300f, 100f, 100f, 100f)]
 		public void StickReadsTheOffsetClampedToItsRange(float dx, float dy, float leverX, float leverY)
 		{
 			using (new GameHost())
@@ -455,9 +477,11 @@ namespace Game.Tests
 				EngineLoop.Frame();
 				Assert.Equal(leverX, pad.LeftLever.LeverX);
 				Assert.Equal(leverY, pad.LeftLever.LeverY);
-				// The knob itself stays on the stick's circle.
+				// The knob itself stays on the stick's circle, in the finger's direction.
 				float reach = Mathf.Min(Mathf.Sqrt(dx * dx + dy * dy), 100f);
-				Assert.InRange(pad.LeftLever.transform.Find("Lever").localPosition.magnitude, reach - 0.01f, reach + 0.01f);
+				Vector3 knob = pad.LeftLever.transform.Find("Lever").localPosition;
+				Assert.InRange(knob.magnitude, reach - 0.01f, reach + 0.01f);
+				Assert.Equal(Mathf.Atan2(dy, dx), Mathf.Atan2(knob.y, knob.x), 3);
 			}
 		}
 	}
