@@ -43,8 +43,8 @@ namespace Control
 
 			m_HighAccel = SetUpEngineAudioSource (highAccelClip);
 			m_LowAccel = SetUpEngineAudioSource (lowAccelClip);
-			m_LowAccel.dopplerLevel = dopplerLevel;
-			m_HighAccel.dopplerLevel = dopplerLevel;
+			m_LowAccel.dopplerLevel = useDoppler ? dopplerLevel : 0;
+			m_HighAccel.dopplerLevel = useDoppler ? dopplerLevel : 0;
 
 			// Sound is on from the start. StopSound halts the per-frame updates and StartSound
 			// resumes them.
@@ -76,7 +76,7 @@ namespace Control
 				// Volume Fade
 				if (!isMute) {
 					m_LowAccel.volume = rpmCrossfade * highfXFadeRange;
-					m_HighAccel.volume = highfXFadeRange;
+					m_HighAccel.volume = rpmStretch * highfXFadeRange;
 				}
 			}
 		}
@@ -106,7 +106,8 @@ namespace Control
 
 			source.minDistance = 5;
 			source.maxDistance = maxRolloffDistance;
-			// The Doppler level is zeroed here, and Start then sets both sources to dopplerLevel.
+			// The Doppler level is zeroed here, and Start then sets both sources to dopplerLevel
+			// when useDoppler is on.
 			source.dopplerLevel = 0;
 			return source;
 		}

@@ -262,7 +262,7 @@ namespace Tutorial
 			
 			// Steering or a tilt over 5 degrees cancels the idle shake; shaking happens only
 			// outside tutorial control.
-			if(pitchValue != 0 || rollValue != 0 || originEularAngle.x > 5.0f || originEularAngle.z > 5.0f)
+			if(pitchValue != 0 || rollValue != 0 || fPitch > 5.0f || fRoll > 5.0f)
 			{
 				shakeVelocity = new Vector3(0,0,0);
 				prevShakeVelocity = shakeVelocity;

@@ -2088,6 +2088,8 @@ namespace Tutorial
 
             if (isGameStart == true)
             {
+                // The next countdown redraws its seconds from its first frame.
+                lastPlayTime = -1;
                 SetNumGreenSprite(m_LimitSec[0], 0);
                 SetNumGreenSprite(m_LimitSec[1], 0);
                 SetNumGreenSprite(m_LimitMilliSec[0], 0);

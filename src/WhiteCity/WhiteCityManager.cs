@@ -620,7 +620,7 @@ namespace WhiteCity
         {
             try
             {
-                DirectoryInfo di = new DirectoryInfo(Global.GlobalInstance.Instance.SaveBgmPath);
+                DirectoryInfo di = new DirectoryInfo(Global.GlobalInstance.Instance.WavPah);
                 FileInfo[] fis = di.GetFiles();
                 int length = fis.Length;
 
@@ -910,7 +910,7 @@ namespace WhiteCity
             vec.x = 1050f;
             vec.y = 0f;
             m_EffectTimeBody.localPosition = vec;
-			m_EffectTimeBody.gameObject.SetActive(true);
+			m_EffectTimeBody.gameObject.SetActive(false);
         }
 
 		public void SetBestTime(int courseNum)
