@@ -245,6 +245,8 @@ public class ButtonActivate : MonoBehaviour, IPointerEnterHandler, IPointerUpHan
                 }
             default:
                 {
+                    isEnabled = true;
+
                     if (mainImage != null)
                     {
                         prevColor = mainImage.color;
@@ -259,8 +261,6 @@ public class ButtonActivate : MonoBehaviour, IPointerEnterHandler, IPointerUpHan
 
     public void OnPointerExit(PointerEventData eventData)
     {
-        // Color style never sets isEnabled on enter, so its exit runs only if Enable was called
-        // earlier.
         if (!mouseOver || !isEnabled)
         {
             return;
@@ -309,6 +309,8 @@ public class ButtonActivate : MonoBehaviour, IPointerEnterHandler, IPointerUpHan
                 }
             default:
                 {
+                    isEnabled = false;
+
                     if (mainImage != null)
                     {
                         mainImage.color = prevColor;

@@ -58,6 +58,8 @@ namespace Common
 					m_FadeColor.a = 1f;
 				else
 					m_FadeColor.a = 0f;
+				isFadeIn = m_FadeType == FadeType.Fade_InOut;
+				isFadeOut = m_FadeType == FadeType.Fade_OutIn;
 
 				m_FadeImage.color = m_FadeColor;
 				// Alpha moves by fadeRatio per second; a fade time of 0.5 gives 2 per second. The
@@ -210,12 +212,13 @@ namespace Common
 			m_FadeImage.color = m_FadeColor;
 
 			m_WaitTime = waitTime;
-			// A fade time of zero or less falls back to the value captured in Start.
+			// A fade time of zero or less falls back to the value captured in Start; before Start
+			// the inspector's fade time is kept.
 			if(fadeTime > 0f)
 			{
 				m_FadeTime = fadeTime;
 			}
-			else
+			else if(defaultFadeTime > 0f)
 			{
 				m_FadeTime = defaultFadeTime;
 			}
@@ -241,7 +244,7 @@ namespace Common
 			{
 				m_FadeTime = fadeTime;
 			}
-			else
+			else if(defaultFadeTime > 0f)
 			{
 				m_FadeTime = defaultFadeTime;
 			}
@@ -270,7 +273,7 @@ namespace Common
 			{
 				m_FadeTime = fadeTime;
 			}
-			else
+			else if(defaultFadeTime > 0f)
 			{
 				m_FadeTime = defaultFadeTime;
 			}
@@ -295,7 +298,7 @@ namespace Common
 
 			if(fadeTime > 0f)
 				m_FadeTime = fadeTime;
-			else
+			else if(defaultFadeTime > 0f)
 				m_FadeTime = defaultFadeTime;
 				
 			if(waitTime > 0f)

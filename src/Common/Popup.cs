@@ -75,13 +75,13 @@ namespace Common
 		private void Awake ()
 		{
 			// The first instance to wake becomes the shared one; later ones still load their own
-			// tables.
+			// tables. One created by Instance has no message asset to load.
 			if (mInstance == null) 
 			{
 				mInstance = this;
 			}
 
-			if (!isLoaded)
+			if (!isLoaded && messageJson != null)
 				Load ();
 		}
 		#endregion
@@ -190,7 +190,7 @@ namespace Common
 
 		public void CreatePopup(string message, PopupMessage messageType, System.Action _okAction, System.Action _yesAction, System.Action _noAction)
 		{
-			isEnabled = false;
+			isEnabled = true;
 
 			popupMask.SetActive(true);
 

@@ -340,7 +340,7 @@ namespace Global
 
       /// <summary>
       /// Returns the stored instance if there is one, otherwise the first one in the scene,
-      /// otherwise a new object that is initialized here.
+      /// otherwise a new object; either is initialized here.
       /// </summary>
       public static GlobalInstance Instance
       {
@@ -356,8 +356,8 @@ namespace Global
                   {
                      GameObject obj = new GameObject( "Global Instance" );
                      mInstance = obj.AddComponent<GlobalInstance>();
-                     mInstance.Init();
                   }
+                  mInstance.Init();
                }
 
                return mInstance;

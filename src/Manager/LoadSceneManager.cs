@@ -159,8 +159,7 @@ namespace Manager
                         GameObject child = Instantiate(cache[m_SceneInfo[sceneIndex].assetInfo[createCount].objectName]);
                         createCount++;
                     }
-                    // Compares with the cache size, not with assetInfo.Length.
-                    if(createCount >= cache.Count)
+                    if(createCount >= m_SceneInfo[sceneIndex].assetInfo.Length)
                     {
                         isEnd = true;
                     }

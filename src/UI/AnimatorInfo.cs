@@ -64,9 +64,8 @@ namespace UI
         }
 
         /// <summary>
-        /// Waits for the clip length to change, taking that as the new state having started, then
-        /// waits out that length. If the new state has the same length as the old one, isPlay never
-        /// becomes true and the loop never ends.
+        /// Waits for the state to change, taking that as the new state having started, then waits
+        /// out its length.
         /// </summary>
         IEnumerator CheckPlaying()
         {
@@ -74,9 +73,11 @@ namespace UI
             bool isPlay = false;
             float checkTime = 0;
             float lastPlayTime = 0;
+            int lastState = 0;
 
             mAnimatorStateInfo = mAnimator.GetCurrentAnimatorStateInfo(0);
             lastPlayTime = mAnimatorStateInfo.length;
+            lastState = mAnimatorStateInfo.fullPathHash;
 
             while (!isEnd)
             {
@@ -96,7 +97,7 @@ namespace UI
                 {
                     mAnimatorStateInfo = mAnimator.GetCurrentAnimatorStateInfo(0);
 
-                    if (lastPlayTime != mAnimatorStateInfo.length)
+                    if (lastState != mAnimatorStateInfo.fullPathHash)
                     {
                         isPlay = true;
                         lastPlayTime = mAnimatorStateInfo.length;

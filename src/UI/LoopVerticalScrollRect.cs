@@ -19,26 +19,26 @@ namespace UI
         }
 
         /// <summary>
-        /// Row extent is spacing plus the grid cell width, or the item's preferred width when there
-        /// is no grid layout.
+        /// Row extent is spacing plus the grid cell height, or the item's preferred height when
+        /// there is no grid layout.
         /// </summary>
         protected override float GetSize(RectTransform item)
         {
             float size = contentSpacing;
             if (mGridLayout != null)
             {
-                size += mGridLayout.cellSize.x;
+                size += mGridLayout.cellSize.y;
             }
             else
             {
-                size += LayoutUtility.GetPreferredWidth(item);
+                size += LayoutUtility.GetPreferredHeight(item);
             }
             return size;
         }
 
         protected override float GetDimension(Vector2 vector)
         {
-            return vector.x;
+            return vector.y;
         }
 
         protected override Vector2 GetVector(float value)

@@ -11,6 +11,8 @@ namespace UnityEngine
 
 		public bool IsName(string name) { return m_Name == name; }
 
+		public int fullPathHash { get { return m_Name == null ? 0 : m_Name.GetHashCode(); } }
+
 		public float length { get; internal set; }
 
 		public bool loop { get; internal set; }

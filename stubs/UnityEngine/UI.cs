@@ -190,7 +190,7 @@ namespace UnityEngine.UI
 
 	public static class LayoutUtility
 	{
-		/// <summary>Plain: nothing is laid out, so the rectangle's width stands for the preferred one.</summary>
-		public static float GetPreferredWidth(RectTransform rect) { return rect.rect.width; }
+		/// <summary>Plain: nothing is laid out, so the rectangle's height stands for the preferred one.</summary>
+		public static float GetPreferredHeight(RectTransform rect) { return rect.rect.height; }
 	}
 }

@@ -82,6 +82,35 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Wakes before the scene's GlobalInstance and reads it, as MainMenu's Awake does.</summary>
+		private class ReadsGlobalOnAwake : MonoBehaviour
+		{
+			public GlobalInstance read;
+
+			void Awake() { read = GlobalInstance.Instance; }
+		}
+
+		[Fact]
+		public void GlobalInstanceReadBeforeItsOwnAwakeIsInitialized()
+		{
+			using (new GameHost())
+			{
+				// The host's instance goes, so that the scene's own is the one found.
+				Object.DestroyImmediate(GlobalInstance.Instance.gameObject);
+				typeof(GlobalInstance).GetField("mInstance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+				var scene = new GameObject("Global Instance");
+				scene.SetActive(false);
+				ReadsGlobalOnAwake reader = scene.AddComponent<ReadsGlobalOnAwake>();
+				GlobalInstance global = scene.AddComponent<GlobalInstance>();
+				scene.SetActive(true);
+
+				Assert.Same(global, reader.read);
+				Assert.Same(global, GlobalInstance.Instance);
+				Assert.NotNull(global.ControllerLeft);
+				Assert.NotNull(global.ControllerRight);
+			}
+		}
+
 		[Fact]
 		public void LoadPlayDataReadsStoredValuesBack()
 		{

@@ -38,12 +38,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void MissingLocalizationKeyGivesEmpty()
+		public void MissingLocalizationKeyOrPopupMessageGivesEmpty()
 		{
 			using (new GameHost())
 			{
 				Assert.Equal("Empty", LocalizationManager.Instance.GetLocalizedValue("no such key"));
 				Assert.Equal("Play", LocalizationManager.Instance.GetLocalizedValue("play"));
+
+				// With no popup in the scene, Instance makes one that has no messages, and wakes without an error.
+				TextWriter error = Console.Error;
+				var logged = new StringWriter();
+				Console.SetError(logged);
+				try
+				{
+					Assert.Equal("Empty", Popup.Instance.GetMessage((int)PopupMessage.FileSaved));
+				}
+				finally
+				{
+					Console.SetError(error);
+				}
+				Assert.Equal("", logged.ToString());
 			}
 		}
 
@@ -90,6 +104,11 @@ namespace Game.Tests
 				popup.ButtonOk();
 				Assert.False(popup.popupMask.activeSelf || popup.popupOk.activeSelf || popup.IsEnabled());
 				Assert.Equal(1, ok);
+
+				// A message of the caller's own shows the same way.
+				popup.CreatePopup("Saved to slot 2.", PopupMessage.FileSaved, null, null, null);
+				Assert.True(popup.popupMask.activeSelf && popup.popupOk.activeSelf && popup.IsEnabled());
+				Assert.Equal("Saved to slot 2.", popup.messageOk.text);
 			}
 		}
 
@@ -157,7 +176,8 @@ namespace Game.Tests
 			}
 		}
 
-		private static FadeScreen CreateFade()
+		/// <summary>A fade screen of one second and the given inspector type, before its Start.</summary>
+		private static FadeScreen CreateFade(string type = "Fade_None")
 		{
 			var go = new GameObject("Fade");
 			Image image = go.AddComponent<Image>();
@@ -165,31 +185,47 @@ namespace Game.Tests
 			Player.Scenes.Set(fade, "m_FadeImage", image);
 			Player.Scenes.Set(fade, "m_FadeColor", Color.black);
 			Player.Scenes.Set(fade, "m_FadeTime", 1f);
-			EngineLoop.Frame();
+			Player.Scenes.Set(fade, "m_FadeType", Enum.Parse(typeof(FadeScreen).GetNestedType("FadeType", System.Reflection.BindingFlags.NonPublic), type));
 			return fade;
 		}
 
 		[Theory]
-		[InlineData("FadeIn", 1f, 0f, false)]
-		[InlineData("FadeOut", 0f, 1f, true)]
-		[InlineData("FadeInOut", 1f, 1f, true)]
-		[InlineData("FadeOutIn", 0f, 0f, false)]
-		public void FadeDrivesTheAlphaToItsEndAndLeavesTheObjectAsTheClassSays(string method, float startAlpha, float endAlpha, bool activeAtEnd)
+		[InlineData("FadeIn", "call", 1f, 0f, false)]
+		[InlineData("FadeOut", "call", 0f, 1f, true)]
+		[InlineData("FadeInOut", "call", 1f, 1f, true)]
+		[InlineData("FadeOutIn", "call", 0f, 0f, false)]
+		[InlineData("FadeInOut", "inspector", 1f, 1f, true)]
+		[InlineData("FadeOutIn", "inspector", 0f, 0f, false)]
+		[InlineData("FadeOutIn", "call before Start", 0f, 0f, false)]
+		public void FadeDrivesTheAlphaToItsEndAndLeavesTheObjectAsTheClassSays(string method, string how, float startAlpha, float endAlpha, bool activeAtEnd)
 		{
 			using (new GameHost())
 			{
-				FadeScreen fade = CreateFade();
+				FadeScreen fade = CreateFade(how == "inspector" ? "Fade_" + method.Substring(4) : "Fade_None");
 				Image image = fade.GetComponent<Image>();
-				// No wait, half a second a fade, a quarter between the two fades of InOut and OutIn.
+				if (how != "call before Start")
+					EngineLoop.Frame();
+				// A call after Start: no wait, half a second a fade, a quarter between the two fades of
+				// InOut and OutIn. Before Start, a call with no times takes the inspector's second.
 				System.Reflection.MethodInfo fadeMethod = typeof(FadeScreen).GetMethod(method);
-				fadeMethod.Invoke(fade, fadeMethod.GetParameters().Length == 3 ? new object[] { 0f, 0.5f, 0.25f } : new object[] { 0f, 0.5f });
+				if (how == "call")
+					fadeMethod.Invoke(fade, fadeMethod.GetParameters().Length == 3 ? new object[] { 0f, 0.5f, 0.25f } : new object[] { 0f, 0.5f });
+				else if (how == "call before Start")
+					fadeMethod.Invoke(fade, new object[] { 0f, 0f, 0f });
 
-				Assert.Equal(startAlpha, image.color.a);
+				Assert.Equal(startAlpha, image.color.a, 1);
 				Assert.True(fade.gameObject.activeSelf);
-				EngineLoop.Run(0.2f);
-				Assert.InRange(image.color.a, 0.05f, 0.95f);
-				EngineLoop.Run(1.5f);
+				float low = image.color.a, high = low;
+				for (int frame = 1; frame <= 240; frame++)
+				{
+					EngineLoop.Frame();
+					low = Math.Min(low, image.color.a);
+					high = Math.Max(high, image.color.a);
+					if (frame == 12)
+						Assert.InRange(image.color.a, 0.05f, 0.95f);
+				}
 
+				Assert.Equal(new[] { 0f, 1f }, new[] { low, high });
 				Assert.Equal(endAlpha, image.color.a);
 				Assert.Equal(activeAtEnd, fade.gameObject.activeSelf);
 			}
@@ -202,6 +238,7 @@ namespace Game.Tests
 			{
 				FadeScreen fade = CreateFade();
 				Image image = fade.GetComponent<Image>();
+				EngineLoop.Frame();
 				fade.FadeIn(0.5f, 0.5f);
 				EngineLoop.Run(0.4f);
 				Assert.Equal(1f, image.color.a);

@@ -181,8 +181,9 @@ namespace Game.Tests
 				var content = new GameObject("Content");
 				content.transform.SetParent(viewRect, false);
 				RectTransform contentRect = content.AddComponent<RectTransform>();
-				content.AddComponent<GridLayoutGroup>().cellSize = new Vector2(90f, 90f);
-				content.GetComponent<GridLayoutGroup>().spacing = new Vector2(10f, 10f);
+				// Rows 90 high and 10 apart, wider than high so the vertical list must take heights.
+				content.AddComponent<GridLayoutGroup>().cellSize = new Vector2(300f, 90f);
+				content.GetComponent<GridLayoutGroup>().spacing = new Vector2(40f, 10f);
 				var rows = new RectTransform[6];
 				for (int i = 0; i < rows.Length; i++)
 				{
@@ -214,7 +215,7 @@ namespace Game.Tests
 		[InlineData(ButtonActivate.ActiveStyle.Active_Object)]
 		[InlineData(ButtonActivate.ActiveStyle.Active_Image)]
 		[InlineData(ButtonActivate.ActiveStyle.Active_Color)]
-		public void ButtonActivateShowsThePressedLookUntilDisabled(ButtonActivate.ActiveStyle style)
+		public void ButtonActivateShowsThePressedLookUntilDisabledOrWhileHovered(ButtonActivate.ActiveStyle style)
 		{
 			using (new GameHost())
 			{
@@ -248,6 +249,34 @@ namespace Game.Tests
 				button.Disable();
 				Assert.False(button.IsActive());
 				Assert.Equal(before, look());
+
+				button.mouseOver = true;
+				button.OnPointerEnter(null);
+				Assert.Equal(on, look());
+				button.OnPointerExit(null);
+				EngineLoop.Frame();
+				Assert.False(button.IsActive());
+				Assert.Equal(before, look());
+			}
+		}
+
+		[Fact]
+		public void AnimatorInfoTakesATriggerAgainOnceItsStateHasPlayed()
+		{
+			using (new GameHost())
+			{
+				var drone = new GameObject("Drone");
+				Animator animator = drone.AddComponent<Animator>();
+				var info = drone.AddComponent<UI.AnimatorInfo>();
+				info.SetAnimator(animator);
+				info.SetTrigger("Play");
+				EngineLoop.Frame();
+				Assert.Equal("Play", GameHost.Get<string>(info, "currentTrigger"));
+
+				// The state the trigger leads to, its clip as long as the one before (the stand-in's clips have no length).
+				animator.Play("Lorvovan_Play");
+				EngineLoop.Run(0.1f);
+				Assert.Equal("", GameHost.Get<string>(info, "currentTrigger"));
 			}
 		}
 
