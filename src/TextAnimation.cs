@@ -54,7 +54,7 @@ public class TextAnimation : MonoBehaviour {
 
 		} else {
 			if (sOneText [m_nCurrentLen - 1].Equals ('[')) {
-				int nLastIndex = m_sText.IndexOf (']', m_nCurrentLen + 1);
+				int nLastIndex = m_sText.IndexOf (']', m_nCurrentLen);
 				m_nCurrentLen = nLastIndex + 1;
 			}
 

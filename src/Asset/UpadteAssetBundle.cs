@@ -85,6 +85,7 @@ namespace Asset
 			}
 			assetBundleNames = wVer.error == null ? wVer.text.Split(new[] { '\r', '\n' }, System.StringSplitOptions.RemoveEmptyEntries) : new string[0];
 			totalCount = assetBundleNames.Length;
+			wVer.Dispose();
 			
 			if(assetBundleNames.Length > 0)
 				isCurrentDownloadStart = true;
@@ -97,6 +98,13 @@ namespace Asset
 			string uri = "http://127.0.0.1/character";
             UnityWebRequest request = UnityWebRequest.Get(uri);
             yield return request.Send();
+            // A failed download leaves the file as it was and goes on to the next.
+            if (request.error != null)
+            {
+                request.Dispose();
+                isCurrentDownloadEnd = true;
+                yield break;
+            }
             // The path is relative to the working directory, and the folder is created on first
             // use.
             string assetBundleDirectory = AssetBundles.AssetUtility.AssetBundlesOutputPath + "//Download";
@@ -111,6 +119,7 @@ namespace Asset
                 fs.WriteByte(request.downloadHandler.data[i]);
             }
             fs.Close();
+            request.Dispose();
             isCurrentDownloadEnd = true;
 		}
 		// ==================================================

@@ -141,7 +141,9 @@ namespace Common
 			tt.x = messageAuto.preferredWidth + 80f;
 			popupAuto.GetComponent<RectTransform>().sizeDelta = tt;
 
-			// Invoke looks up the method by name, so renaming ClosePopup breaks the timer.
+			// Invoke looks up the method by name, so renaming ClosePopup breaks the timer. A close
+			// still pending from an earlier auto popup is dropped.
+			CancelInvoke("ClosePopup");
 			Invoke("ClosePopup", closeTime);
 		}
 
@@ -158,6 +160,7 @@ namespace Common
 			tt.x = messageAuto.preferredWidth + 80f;
 			popupAuto.GetComponent<RectTransform>().sizeDelta = tt;
 
+			CancelInvoke("ClosePopup");
 			Invoke("ClosePopup", closeTime);
 		}
 

@@ -99,6 +99,12 @@ namespace Etc
          StartCoroutine(WaitLoading(true));
       }
 
+      void OnDestroy()
+      {
+         Destroy(rippleMaterial);
+         Destroy(rippleTexture);
+      }
+
       protected override void ChangeObjectName()
       {
          // Replace throws on a null name, so all three names must be set in the inspector whenever

@@ -106,6 +106,7 @@ namespace Localization
 
             }
             dataAsJson = www.text;            
+            www.Dispose();
             loadedData = JsonUtility.FromJson<LocalizationData>(dataAsJson);
 
 
