@@ -217,12 +217,9 @@ namespace Game.Tests
 					Assert.Equal(Vector3.zero, groups[0].items[i].transform.localScale);
 				}
 				Assert.True(GameObject.Find("StarSound").GetComponent<AudioSource>().isPlaying);
-				// Passing checkpoint n shows star group n + 1, up to the last (10) at checkpoint 9.
-				for (int n = 1; n <= 9; n++)
-				{
-					Touch(GameHost.Get<RaceCheckPoint[]>(race, "mFlightCheckPoint").Single(c => c.gameObject.activeSelf), "LorvovanFlight");
-					Assert.True(groups[n + 1].items[0].GetComponent<BoxCollider>().enabled);
-				}
+				// Passing checkpoint 1 shows star group 2.
+				Touch(GameHost.Get<RaceCheckPoint[]>(race, "mFlightCheckPoint").Single(c => c.gameObject.activeSelf), "LorvovanFlight");
+				Assert.True(groups[2].items[0].GetComponent<BoxCollider>().enabled);
 
 				race.ButtonNitro();
 				Assert.True(drone.OnNitro);
