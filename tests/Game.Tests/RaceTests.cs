@@ -345,21 +345,12 @@ namespace Game.Tests
 				Release();
 				Drag(pad.RightLever, pad.OnRightLeverDrag, new Vector2(0f, 80f));
 				Assert.InRange(drone.eulerAngles.x, 1f, 45f);
-			}
-		}
+				Release();
 
-		[Fact]
-		public void TheDroneBrakesOnlyWithoutInputAndAHitPushesItAway()
-		{
-			using (new GameHost())
-			{
-				Race race = StartRace(DroneType.Lorvovan);
-				WhiteCityTouchPad pad = GameHost.Get<WhiteCityTouchPad>(race, "m_TouchPad");
-				Transform drone = GameObject.Find("LorvovanFlight").transform;
+				// Without input the drone brakes; throttle alone takes the brake off, frame after frame.
 				Rigidbody body = drone.GetComponent<Rigidbody>();
 				EngineLoop.Run(0.1f);
 				Assert.Equal(1f, body.drag);
-				// Throttle alone takes the brake off, frame after frame.
 				Drag(pad.LeftLever, pad.OnLeftLeverDrag, new Vector2(0f, 60f));
 				for (int i = 0; i < 6; i++)
 				{
