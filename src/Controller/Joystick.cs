@@ -249,12 +249,14 @@ namespace Controller
                  * 실제 조이스틱
                  */
                 float distance = Mathf.Sqrt(tmpX * tmpX + tmpY * tmpY);
-                // Each axis is clamped first, then the knob is pinned to the circle of radius
-                // m_MaxDistance in the finger's direction. tmpX and tmpY keep their clamped values,
-                // so a diagonal can report more than the circle: at 45 degrees with max 100, both
-                // stay near 100.
+                // The finger's direction is taken, each axis is clamped, then the knob is pinned to
+                // the circle of radius m_MaxDistance in that direction. tmpX and tmpY keep their
+                // clamped values, so a diagonal can report more than the circle: at 45 degrees with
+                // max 100, both stay near 100.
                 if (distance > m_MaxDistance)
                 {
+                    float t = Mathf.Atan2(tmpY, tmpX);
+
                     if (tmpX > m_MaxDistance)
                         tmpX = m_MaxDistance;
                     else if (tmpX < -m_MaxDistance)
@@ -264,8 +266,6 @@ namespace Controller
                         tmpY = m_MaxDistance;
                     else if (tmpY < -m_MaxDistance)
                         tmpY = -m_MaxDistance;
-
-                    float t = Mathf.Atan2(m_AnalogLever.localPosition.y - mDragStartPostion.y, m_AnalogLever.localPosition.x - mDragStartPostion.x);
 
                     float conversionX = mDragStartPostion.x + m_MaxDistance * Mathf.Cos(t);
                     float conversionY = mDragStartPostion.y + m_MaxDistance * Mathf.Sin(t);
